@@ -57,8 +57,8 @@ public class GameBoard : PausibleBehaviour {
 		guideSpriteWidth = guideSpritePrefab.GetBounds().size.x;
 		guideSprite.renderer.enabled = false;
 
-		// CheckEnd is a coroutine method, so SendMessage only calls it and the returned enumerator
-		// is never started; the defence timer check runs only if something else starts it.
+		// CheckEnd returns IEnumerator, so SendMessage starts it as a coroutine: a defence level
+		// polls its timer from here.
 		if(levelData.clearType == "defence"){
 			gameObject.SendMessage ("CheckEnd", SendMessageOptions.DontRequireReceiver);
 	

@@ -15,6 +15,16 @@ public class Tutorial : PausibleBehaviour {
 		
 	}
 	
+	/// <summary>
+	/// Sent by TutorialManager as the tutorial appears: its animation plays from the start.
+	/// </summary>
+	void OnPlay(){
+		if(animation != null){
+			animation.Stop();
+			animation.Play();
+		}
+	}
+	
 	void OnTranslate(Vector3 center){
 		// Moves the position 10 units toward the camera along z before passing it on, e.g. z 5
 		// becomes -5.
