@@ -92,12 +92,12 @@ public static partial class Scenes {
 
 	/// <summary>
 	/// A cell of one character: the neutral one is an InactiveCell, the others ActiveCells with
-	/// their tentacles' rates. Every cell takes touches on CellLayer within its capsule, is driven
-	/// by CellAI, takes skills through BuffManager and moves by Movement; its image child sizes
-	/// and animates with its level.
+	/// their tentacles' rates. Every cell takes touches within its capsule (the player's on
+	/// PlayerLayer, the others on TargetLayer), is driven by CellAI, takes skills through
+	/// BuffManager and moves by Movement; its image child sizes and animates with its level.
 	/// </summary>
 	static GameObject BuildCell(CellBase.Character character) {
-		GameObject obj = Go("Cell" + character, null, null, CellLayer);
+		GameObject obj = Go("Cell" + character, null, null, character == CellBase.Character.GALVOVEX ? PlayerLayer : TargetLayer);
 		CapsuleCollider touch = Add<CapsuleCollider>(obj);
 		touch.radius = NormalRadius;
 		touch.height = 2f * NormalRadius;
@@ -189,7 +189,7 @@ public static partial class Scenes {
 
 		GameObject inputObj = Go("InputManager", null);
 		MouseInputManager input = Add<MouseInputManager>(inputObj);
-		input.layer.value = (1 << BoardLayer) | (1 << CellLayer);
+		input.layer.value = (1 << PlayerLayer) | (1 << BoardLayer);
 		input.board = board;
 
 		ItemManager items = Add<ItemManager>(Go("ItemManager", managerObj, "ItemManager"));
@@ -263,8 +263,10 @@ public static partial class Scenes {
 		for (int i = 0; i < 4; i++) {
 			GameObject skill = Button(obj, "Skill" + (i + 1), null, "OnClickItem");
 			// every clip ends with OnCompleteAnimation, which moves the button's state on; the
-			// cooling clips last one second and are slowed to the cooldown
-			foreach (string clip in new string[] { "Init", "Cooling", "NoMoneyCooling", "Lock", "NoMoney", "LockOn", "OneClickUse", "DoubleClickUse" })
+			// cooling clips last one second and are slowed to the cooldown; Init outlasts the
+			// start sequence, so the free uses granted as play starts are counted at its end
+			Clip(skill, "Init", 3.5f, 3.5f, "OnCompleteAnimation");
+			foreach (string clip in new string[] { "Cooling", "NoMoneyCooling", "Lock", "NoMoney", "LockOn", "OneClickUse", "DoubleClickUse" })
 				Clip(skill, clip, 1f, 1f, "OnCompleteAnimation");
 			Add<Item>(skill).type = types[i];
 			GameItem item = Add<GameItem>(skill);

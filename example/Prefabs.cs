@@ -232,8 +232,12 @@ public static partial class Scenes {
 		clear.stars = new GameObject[3];
 		clear.deadstars = new GameObject[3];
 		for (int i = 0; i < 3; i++) {
-			clear.stars[i] = Sprite(obj, "Star" + (i + 1)).gameObject;
-			clear.deadstars[i] = Sprite(obj, "DeadStar" + (i + 1)).gameObject;
+			UISprite star = Sprite(obj, "Star" + (i + 1));
+			star.spriteName = "star";
+			clear.stars[i] = star.gameObject;
+			UISprite dead = Sprite(obj, "DeadStar" + (i + 1));
+			dead.spriteName = "star_dead";
+			clear.deadstars[i] = dead.gameObject;
 		}
 		clear.timeLabel = Label(obj, "Time");
 		clear.bestTimeLabel = Label(obj, "BestTime");

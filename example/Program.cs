@@ -4,9 +4,9 @@
 // new and is removed at the end.
 //
 //   wait <seconds>                 frames for that much game time
-//   press <name or path> [message] a button press: the button's message to its target (the newest
-//                                  active object of that name, or ending in that path); with a
-//                                  message, that message to the object itself
+//   press <name or path> [message] a click on the newest active object of that name (a path
+//                                  "a/b" names parents too): its button sends its message to its
+//                                  target; with a message, that message goes to the object itself
 //   drag <tID> <tID>               touch the first cell, drag to the second, release
 //   swipe <x1> <y1> <x2> <y2>      touch and drag between world positions (a swipe cuts tentacles)
 //   tap <x> <y>                    touch and release at a world position
@@ -40,7 +40,7 @@ public static class Program {
 		File.Delete(Host.PlayerPrefsPath);
 	}
 
-	static bool Run(string[] w) {
+	public static bool Run(string[] w) {
 		float[] n = new float[w.Length];
 		for (int i = 1; i < w.Length; i++) float.TryParse(w[i], NumberStyles.Float, CultureInfo.InvariantCulture, out n[i]);
 		if (w[0] == "wait" && w.Length == 2) Host.Run(n[1], Frame);
@@ -55,23 +55,20 @@ public static class Program {
 		return true;
 	}
 
-	// As NGUI does on a click: the button's message, with the button as its argument, unless the
-	// button is disabled.
-	static void Press(string path, string message) {
+	// A click as NGUI's camera gives it: OnClick (or the message given) to the object, unless it
+	// is a disabled button; the button's UIButtonMessage sends its message on to its target.
+	public static void Press(string path, string message) {
 		GameObject obj = Find(path);
 		UIButton button = obj == null ? null : obj.GetComponent<UIButton>();
-		UIButtonMessage wire = obj == null ? null : obj.GetComponent<UIButtonMessage>();
 		if (obj == null) Console.WriteLine("  no active " + path);
 		else if (button != null && !button.isEnabled) Console.WriteLine("  " + path + " is disabled");
-		else if (message != null) obj.SendMessage(message, SendMessageOptions.DontRequireReceiver);
-		else if (wire != null) (wire.target != null ? wire.target : obj).SendMessage(wire.functionName, obj, SendMessageOptions.DontRequireReceiver);
-		else Console.WriteLine("  " + path + " is no button");
+		else obj.SendMessage(message != null ? message : "OnClick", SendMessageOptions.DontRequireReceiver);
 		Host.Step(Frame);
 	}
 
 	// The newest active object whose name is the path's last part and whose parents hold the
 	// path's other parts in order ("(Clone)" left out of names): "Ok", "AnchorCenter/Bubble".
-	static GameObject Find(string path) {
+	public static GameObject Find(string path) {
 		string[] parts = path.Split('/');
 		GameObject found = null;
 		foreach (GameObject obj in Host.AllObjects) {
@@ -93,7 +90,7 @@ public static class Program {
 		return obj == null ? null : obj.GetComponent<GameBoard>();
 	}
 
-	static LinkHole Hole(string tID) {
+	public static LinkHole Hole(string tID) {
 		GameBoard board = Board();
 		if (board != null)
 			foreach (LinkHole hole in board.linkableList)
@@ -103,7 +100,7 @@ public static class Program {
 	}
 
 	// Down at from, moves toward to, up at to: each a frame of its own, then two more frames.
-	static void Touch(Vector3 from, Vector3 to, int moves) {
+	public static void Touch(Vector3 from, Vector3 to, int moves) {
 		Host.PointerDown(OnScreen(from));
 		for (int i = 1; i <= moves; i++) Host.PointerMove(OnScreen(from + (to - from) * ((float)i / moves)));
 		Host.PointerUp(OnScreen(to));
@@ -116,14 +113,15 @@ public static class Program {
 		return new Vector3(p.x, p.y, 0f);
 	}
 
-	// The screen: the scene and time, the visible labels' texts and sprites' names, and on the
-	// board each cell (tID:tribe:seeds) and each tentacle out (from->to state).
-	static void Print() {
+	// The screen: the scene and time, the popups open, the visible labels' texts and sprites'
+	// names, and on the board each cell (tID:tribe:seeds) and each tentacle out (from->to:state).
+	public static void Print() {
 		StringBuilder labels = new StringBuilder();
-		List<string> sprites = new List<string>();
+		List<string> sprites = new List<string>(), popups = new List<string>();
 		Dictionary<string, int> count = new Dictionary<string, int>();
 		foreach (GameObject obj in Host.AllObjects) {
 			if (!obj.activeInHierarchy) continue;
+			if (obj.tag == "Popup_Component") popups.Add(Name(obj.transform));
 			UILabel label = obj.GetComponent<UILabel>();
 			if (label != null && label.text != "" && label.alpha > 0f) {
 				string text = label.text.Replace("\n", " / ");
@@ -139,6 +137,7 @@ public static class Program {
 			}
 		}
 		Console.WriteLine(string.Format(CultureInfo.InvariantCulture, "[{0} {1:0.0}s]", Application.loadedLevelName, Time.time));
+		if (popups.Count > 0) Console.WriteLine("  popups: " + string.Join(" ", popups));
 		if (labels.Length > 0) Console.WriteLine("  labels:" + labels);
 		if (sprites.Count > 0) Console.WriteLine("  sprites: " + string.Join(" ", sprites.ConvertAll(delegate(string s) { return count[s] > 1 ? s + "x" + count[s] : s; })));
 		GameBoard board = Board();

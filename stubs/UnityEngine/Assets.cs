@@ -114,19 +114,15 @@ namespace UnityEngine {
 	// State only: the controller's graph is engine data.
 	public class Animator : Behaviour {
 		public float speed = 1f;
-		internal string state;
+		string state;
 		Dictionary<string, object> parameters = new Dictionary<string, object>();
 
 		public void Play(string stateName) { state = stateName; }
 		public void SetBool(string name, bool value) { parameters[name] = value; }
-		public bool GetBool(string name) { object v; return parameters.TryGetValue(name, out v) && (bool)v; }
 		public void SetInteger(string name, int value) { parameters[name] = value; }
-		public int GetInteger(string name) { object v; return parameters.TryGetValue(name, out v) ? (int)v : 0; }
 
 		internal override void OnEngineCloned() { parameters = new Dictionary<string, object>(parameters); }
 	}
-
-	public enum WrapMode { Default = 0, Once = 1, Clamp = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
 
 	public sealed class AnimationEvent {
 		public float time;
@@ -134,17 +130,14 @@ namespace UnityEngine {
 		public string stringParameter;
 		public float floatParameter;
 		public int intParameter;
-		public Object objectReferenceParameter;
 	}
 
 	// length is set by whoever makes the clip (in Unity it comes from the clip's curves).
 	public sealed class AnimationClip : Object {
 		public float length;
-		public WrapMode wrapMode;
-		internal readonly List<AnimationEvent> eventList = new List<AnimationEvent>();
+		internal readonly List<AnimationEvent> events = new List<AnimationEvent>();
 
-		public void AddEvent(AnimationEvent evt) { eventList.Add(evt); }
-		public AnimationEvent[] events { get { return eventList.ToArray(); } }
+		public void AddEvent(AnimationEvent evt) { events.Add(evt); }
 	}
 
 	public sealed class AnimationState {
@@ -154,43 +147,34 @@ namespace UnityEngine {
 		internal int generation;
 		public float speed = 1f;
 		public float time;
-		public WrapMode wrapMode;
 
 		public string name { get { return stateName; } }
 		public AnimationClip clip { get { return clipRef; } }
 		public float length { get { return clipRef.length; } }
-		public bool enabled { get { return playing; } set { playing = value; } }
-		public float normalizedTime {
-			get { return length > 0 ? time / length : 0f; }
-			set { time = value * length; }
-		}
 
 		internal AnimationState Copy() {
 			AnimationState s = new AnimationState();
 			s.clipRef = clipRef;
 			s.stateName = stateName;
 			s.speed = speed;
-			s.wrapMode = wrapMode;
 			return s;
 		}
 	}
 
+	// Clips play once, forward or back by their speed, and stop at their end.
 	public class Animation : Behaviour, IEnumerable {
 		public AnimationClip clip;
 		public bool playAutomatically = true;
-		public WrapMode wrapMode;
 		List<AnimationState> states = new List<AnimationState>();
 
 		public void AddClip(AnimationClip clip, string newName) {
-			RemoveState(newName);
-			AnimationState s = new AnimationState();
-			s.clipRef = clip;
-			s.stateName = newName;
-			s.wrapMode = clip.wrapMode;
-			states.Add(s);
+			states.RemoveAll(delegate(AnimationState s) { return s.stateName == newName; });
+			AnimationState st = new AnimationState();
+			st.clipRef = clip;
+			st.stateName = newName;
+			states.Add(st);
 			if (string.IsNullOrEmpty(clip.name)) clip.name = newName;
 		}
-		void RemoveState(string name) { states.RemoveAll(delegate(AnimationState s) { return s.stateName == name; }); }
 
 		public AnimationState this[string name] {
 			get {
@@ -261,55 +245,31 @@ namespace UnityEngine {
 			states = states.ConvertAll(delegate(AnimationState s) { return s.Copy(); });
 		}
 
-		// Moves each playing clip by its speed, sending the events whose time it crosses.
+		// Moves each playing clip by its speed (frozen at 0), sending as messages the events whose
+		// time it crosses: (from, to] going forward, [to, from) going back, the start included on a
+		// clip's first frame. At its end (or at 0 going back) the clip stops and rewinds.
 		internal void Advance(float dt) {
 			foreach (AnimationState s in states.ToArray()) {
 				if (!s.playing || s.speed == 0 || dt == 0) continue;
 				float len = s.length, from = s.time, to = from + dt * s.speed;
-				WrapMode wrap = s.wrapMode != WrapMode.Default ? s.wrapMode : wrapMode;
-				bool fresh = s.fresh;
+				bool forward = s.speed > 0, fresh = s.fresh, ends = false;
 				s.fresh = false;
+				if (forward && to >= len) { to = len; ends = true; }
+				if (!forward && to <= 0) { to = 0; ends = true; }
+				s.time = to;
 				int gen = s.generation;
-				bool ends = false;
-				bool loop = wrap == WrapMode.Loop && len > 0;
-				if (loop) {
-					s.time = to;
-					if (!Fire(s, gen, from, to, fresh, true)) continue;
-				} else {
-					if (to >= len && s.speed > 0) { to = len; ends = true; }
-					if (to <= 0 && s.speed < 0) { to = 0; ends = true; }
-					s.time = to;
-					if (!Fire(s, gen, from, to, fresh, false)) continue;
-					if (ends && wrap != WrapMode.ClampForever) {
-						s.playing = false;
-						s.time = 0;
-					}
-				}
-			}
-		}
-
-		// Events in (from, to] going forward or [to, from) going back (the start included on a
-		// clip's first frame); looping clips repeat their events each turn. False when an event
-		// handler played or stopped the clip.
-		bool Fire(AnimationState s, int gen, float from, float to, bool fresh, bool loop) {
-			List<AnimationEvent> evs = new List<AnimationEvent>(s.clipRef.eventList);
-			float len = s.length;
-			bool forward = to > from;
-			evs.Sort(delegate(AnimationEvent a, AnimationEvent b) { return forward ? a.time.CompareTo(b.time) : b.time.CompareTo(a.time); });
-			float lo = Math.Min(from, to), hi = Math.Max(from, to);
-			int first = loop ? (int)Math.Floor((forward ? lo : hi) / len) : 0;
-			int last = loop ? (int)Math.Floor((forward ? hi : lo) / len) : 0;
-			int step = forward ? 1 : -1;
-			for (int turn = first; turn != last + step; turn += step) {
+				List<AnimationEvent> evs = new List<AnimationEvent>(s.clipRef.events);
+				evs.Sort(delegate(AnimationEvent a, AnimationEvent b) { return forward ? a.time.CompareTo(b.time) : b.time.CompareTo(a.time); });
+				bool interrupted = false;
 				foreach (AnimationEvent e in evs) {
-					float t = e.time + turn * len;
-					bool inside = forward ? (t > lo || (fresh && t >= lo)) && t <= hi : (t < hi || (fresh && t <= hi)) && t >= lo;
+					bool inside = forward ? (e.time > from || (fresh && e.time >= from)) && e.time <= to
+						: (e.time < from || (fresh && e.time <= from)) && e.time >= to;
 					if (!inside) continue;
 					Runtime.SendAnimationEvent(gameObject, e);
-					if (s.generation != gen || !s.playing || destroyed) return false;
+					if (s.generation != gen || destroyed) { interrupted = true; break; }
 				}
+				if (ends && !interrupted) Rewind(s);
 			}
-			return true;
 		}
 	}
 }

@@ -114,8 +114,6 @@ namespace UnityEngine {
 			Runtime.SyncTree(this);
 		}
 
-		public bool CompareTag(string t) { return tag == t; }
-
 		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
 		public Component AddComponent(Type type) {
 			foreach (object a in type.GetCustomAttributes(typeof(RequireComponent), true)) {
@@ -186,12 +184,6 @@ namespace UnityEngine {
 		public void SendMessageUpwards(string methodName, SendMessageOptions options) { Runtime.SendMessageUpwards(this, methodName, null, options); }
 		public void SendMessageUpwards(string methodName, object value, SendMessageOptions options) { Runtime.SendMessageUpwards(this, methodName, value, options); }
 
-		public static GameObject Find(string name) {
-			foreach (GameObject go in Runtime.Scene())
-				if (go.name == name && go.activeInHierarchy) return go;
-			return null;
-		}
-		public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
 		public static GameObject FindGameObjectWithTag(string tag) {
 			foreach (GameObject go in Runtime.Scene())
 				if (go.tag == tag && go.activeInHierarchy) return go;
@@ -209,8 +201,6 @@ namespace UnityEngine {
 		public Renderer renderer { get { return GetComponent<Renderer>(); } }
 		public Collider collider { get { return GetComponent<Collider>(); } }
 		public GUITexture guiTexture { get { return GetComponent<GUITexture>(); } }
-		public Camera camera { get { return GetComponent<Camera>(); } }
-		public ParticleSystem particleSystem { get { return GetComponent<ParticleSystem>(); } }
 	}
 
 	public class Component : Object {
@@ -223,7 +213,6 @@ namespace UnityEngine {
 		public Transform transform { get { return go.tr; } }
 		public override string name { get { return go.name; } set { go.name = value; } }
 		public string tag { get { return go.tag; } set { go.tag = value; } }
-		public bool CompareTag(string t) { return go.tag == t; }
 
 		public T GetComponent<T>() { return go.GetComponent<T>(); }
 		public Component GetComponent(Type type) { return go.GetComponent(type); }
@@ -255,8 +244,6 @@ namespace UnityEngine {
 		public Renderer renderer { get { return go.renderer; } }
 		public Collider collider { get { return go.collider; } }
 		public GUITexture guiTexture { get { return go.guiTexture; } }
-		public Camera camera { get { return go.camera; } }
-		public ParticleSystem particleSystem { get { return go.particleSystem; } }
 
 		// The engine's own components react here; scripts get their messages by name.
 		internal virtual void OnEngineEnable() { }
@@ -275,7 +262,6 @@ namespace UnityEngine {
 				Runtime.Sync(this);
 			}
 		}
-		public bool isActiveAndEnabled { get { return enabledFlag && go.activeInHierarchy; } }
 	}
 
 	public class MonoBehaviour : Behaviour {
@@ -284,7 +270,8 @@ namespace UnityEngine {
 		public Coroutine StartCoroutine(IEnumerator routine) { return Runtime.StartCoroutine(this, routine, null); }
 		public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
 		public Coroutine StartCoroutine(string methodName, object value) {
-			object r = Runtime.CallMethod(this, methodName, value, true);
+			object r;
+			Runtime.Deliver(this, methodName, value, false, out r);
 			IEnumerator e = r as IEnumerator;
 			if (e == null) {
 				Debug.LogError("Coroutine '" + methodName + "' couldn't be started!");
@@ -295,13 +282,10 @@ namespace UnityEngine {
 		public void StopCoroutine(string methodName) { Runtime.StopCoroutines(this, methodName); }
 		public void StopAllCoroutines() { Runtime.StopCoroutines(this, null); }
 
-		public void Invoke(string methodName, float time) { Runtime.AddInvoke(this, methodName, time, -1f); }
-		public void InvokeRepeating(string methodName, float time, float repeatRate) { Runtime.AddInvoke(this, methodName, time, repeatRate); }
+		public void Invoke(string methodName, float time) { Runtime.AddInvoke(this, methodName, time); }
 		public void CancelInvoke() { Runtime.CancelInvoke(this, null); }
 		public void CancelInvoke(string methodName) { Runtime.CancelInvoke(this, methodName); }
 		public bool IsInvoking(string methodName) { return Runtime.IsInvoking(this, methodName); }
-
-		public static void print(object message) { Debug.Log(message); }
 	}
 
 	public class Transform : Component, IEnumerable {
@@ -334,10 +318,6 @@ namespace UnityEngine {
 			return q.x == 0 && q.y == 0 && q.z == 0 && q.w == 0 ? Quaternion.identity : q;
 		}
 
-		public Vector3 right { get { return rotation * Vector3.right; } }
-		public Vector3 up { get { return rotation * Vector3.up; } }
-		public Vector3 forward { get { return rotation * Vector3.forward; } }
-
 		public Vector3 TransformPoint(Vector3 p) {
 			Vector3 v = lp + lr * Vector3.Scale(ls, p);
 			return (object)parentTr == null ? v : parentTr.TransformPoint(v);
@@ -349,27 +329,22 @@ namespace UnityEngine {
 		}
 		static float Div(float a, float b) { return b == 0 ? 0 : a / b; }
 
-		public void Translate(Vector3 translation) { position = position + rotation * translation; }
-		public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z)); }
-
 		public Transform parent {
 			get { return parentTr; }
-			set { SetParent(value, true); }
+			set { SetParent(value); }
 		}
-		public void SetParent(Transform p) { SetParent(p, true); }
-		public void SetParent(Transform p, bool worldPositionStays) {
+		// The world position, rotation and scale stay.
+		void SetParent(Transform p) {
 			if ((object)p != null && p.destroyed) p = null;
 			Vector3 wp = position, ws = lossyScale;
 			Quaternion wr = rotation;
 			if ((object)parentTr != null) parentTr.children.Remove(this);
 			parentTr = p;
 			if ((object)p != null) p.children.Add(this);
-			if (worldPositionStays) {
-				position = wp;
-				rotation = wr;
-				Vector3 s = (object)p == null ? Vector3.one : p.lossyScale;
-				ls = new Vector3(Div(ws.x, s.x), Div(ws.y, s.y), Div(ws.z, s.z));
-			}
+			position = wp;
+			rotation = wr;
+			Vector3 s = (object)p == null ? Vector3.one : p.lossyScale;
+			ls = new Vector3(Div(ws.x, s.x), Div(ws.y, s.y), Div(ws.z, s.z));
 			Runtime.Reparented(go);
 		}
 
@@ -396,12 +371,6 @@ namespace UnityEngine {
 			return t;
 		}
 		public Transform FindChild(string name) { return Find(name); }
-
-		public bool IsChildOf(Transform p) {
-			for (Transform t = this; (object)t != null; t = t.parentTr)
-				if (ReferenceEquals(t, p)) return true;
-			return false;
-		}
 
 		public IEnumerator GetEnumerator() { return new List<Transform>(children).GetEnumerator(); }
 	}

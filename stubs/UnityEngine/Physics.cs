@@ -30,7 +30,6 @@ namespace UnityEngine {
 
 	public class Collider : Component {
 		public bool enabled = true;
-		public bool isTrigger;
 
 		// Distance along the ray (direction of unit length) to where it enters the collider, or -1.
 		// A ray that starts inside does not hit it, as in Unity.
@@ -187,10 +186,6 @@ namespace UnityEngine {
 				}
 			}
 			return found;
-		}
-
-		public static bool Raycast(Vector3 origin, Vector3 direction, float distance = Mathf.Infinity, int layerMask = DefaultRaycastLayers) {
-			return Raycast(new Ray(origin, direction), distance, layerMask);
 		}
 	}
 

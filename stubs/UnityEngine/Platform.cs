@@ -13,7 +13,6 @@ namespace UnityEngine {
 
 	public static class Application {
 		public static string loadedLevelName { get { return Runtime.loadedLevelName; } }
-		public static int loadedLevel { get { return Runtime.loadedLevel; } }
 
 		// Takes effect at the end of the frame.
 		public static void LoadLevel(string name) { Runtime.pendingLevel = name; }

@@ -30,8 +30,6 @@ namespace UnityEngine {
 		public static float time { get { return (float)Runtime.time; } }
 		public static float deltaTime { get { return Runtime.deltaTime; } }
 		public static float timeScale { get { return Runtime.timeScale; } set { Runtime.timeScale = value; } }
-		public static float realtimeSinceStartup { get { return (float)Runtime.realTime; } }
-		public static int frameCount { get { return Runtime.frame; } }
 	}
 
 	public static class Screen {
@@ -56,7 +54,6 @@ namespace UnityEngine {
 		public static bool GetMouseButton(int button) { return button == 0 && held; }
 		public static bool GetMouseButtonDown(int button) { return button == 0 && down; }
 		public static bool GetMouseButtonUp(int button) { return button == 0 && up; }
-		public static int touchCount { get { return held || up ? 1 : 0; } }
 
 		// One queued pointer event a frame.
 		internal static void NextFrame() {
@@ -78,7 +75,7 @@ namespace UnityEngine {
 	internal static class Runtime {
 		internal static GameObject constructing;
 		internal static int frame;
-		internal static double time, realTime;
+		internal static double time;
 		internal static float deltaTime, timeScale = 1f;
 		internal static int defer;
 		internal static readonly Dictionary<string, Action> builders = new Dictionary<string, Action>();
@@ -100,7 +97,6 @@ namespace UnityEngine {
 			public MonoBehaviour owner;
 			public string name;
 			public double at;
-			public float rate;
 			public long seq;
 			public int frame;
 		}
@@ -121,7 +117,7 @@ namespace UnityEngine {
 			builders.Clear();
 			sceneNames.Clear();
 			frame = 0;
-			time = realTime = 0;
+			time = 0;
 			deltaTime = 0;
 			timeScale = 1f;
 			defer = 0;
@@ -258,7 +254,6 @@ namespace UnityEngine {
 			frame++;
 			deltaTime = dt * timeScale;
 			time += deltaTime;
-			realTime += dt;
 			Input.NextFrame();
 			StartPhase();
 			UpdatePhase("Update");
@@ -340,8 +335,7 @@ namespace UnityEngine {
 					if (t == typeof(string)) a = e.stringParameter;
 					else if (t == typeof(float)) a = e.floatParameter;
 					else if (t == typeof(int)) a = e.intParameter;
-					else if (t == typeof(AnimationEvent)) a = e;
-					else a = e.objectReferenceParameter;
+					else a = e;
 					args = new object[] { a };
 				}
 				Call(mb, m, args, true, e.functionName);
@@ -399,13 +393,6 @@ namespace UnityEngine {
 		internal static void SendToAll(string name, object value) {
 			foreach (GameObject go in scene.ToArray())
 				if (!go.destroyed && go.activeInHierarchy) SendTo(go, name, value);
-		}
-
-		internal static object CallMethod(MonoBehaviour mb, string name, object value, bool required) {
-			object r;
-			if (!Deliver(mb, name, value, false, out r) && required)
-				Debug.LogError("Method " + mb.GetType().Name + "." + name + " not found");
-			return r;
 		}
 
 		// ---- coroutines ----
@@ -480,12 +467,11 @@ namespace UnityEngine {
 
 		// ---- Invoke ----
 
-		internal static void AddInvoke(MonoBehaviour mb, string name, float delay, float rate) {
+		internal static void AddInvoke(MonoBehaviour mb, string name, float delay) {
 			Invocation i = new Invocation();
 			i.owner = mb;
 			i.name = name;
 			i.at = time + delay;
-			i.rate = rate;
 			i.seq = ++sequence;
 			i.frame = frame;
 			invokes.Add(i);
@@ -505,10 +491,7 @@ namespace UnityEngine {
 			List<Invocation> due = invokes.FindAll(delegate(Invocation i) { return i.frame < frame && i.at <= time + Eps; });
 			due.Sort(delegate(Invocation a, Invocation b) { return a.at != b.at ? a.at.CompareTo(b.at) : a.seq.CompareTo(b.seq); });
 			foreach (Invocation i in due) {
-				if (!invokes.Contains(i)) continue;
-				if (i.rate > 0) i.at += i.rate;
-				else invokes.Remove(i);
-				if (i.owner.destroyed) { invokes.Remove(i); continue; }
+				if (!invokes.Remove(i) || i.owner.destroyed) continue;
 				object r;
 				if (!Deliver(i.owner, i.name, null, false, out r))
 					Debug.LogError("Trying to Invoke method: " + i.owner.GetType().Name + "." + i.name + " couldn't be called.");

@@ -1,0 +1,42 @@
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+// The engine stand-in is one static world: the tests run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Starts the game as Unity would, on the example's scenes, from a fresh install, and plays the
+/// example's commands.
+/// </summary>
+public static class World {
+	public const float Frame = 1f / 30f;
+
+	public static void Launch(bool freshInstall = true) {
+		Host.Quiet = true;
+		Host.PlayerPrefsPath = Path.Combine(Path.GetTempPath(), "galvovex-tests.playerprefs");
+		if (freshInstall) File.Delete(Host.PlayerPrefsPath);
+		Host.Reset();
+		Scenes.Register();
+		Host.LoadScene(Scenes.First);
+		Host.Step(Frame);
+	}
+
+	/// <summary>
+	/// A fresh install, the splash, then stage selection with its first-play guide closed.
+	/// </summary>
+	public static void ToStageSelection() {
+		Launch();
+		Play("wait 12", "press Back", "press Back", "press Back", "press Later", "wait 1");
+	}
+
+	public static void Play(params string[] commands) {
+		foreach (string line in commands)
+			Assert.True(Program.Run(line.Split(' ')), line);
+	}
+
+	public static T Tagged<T>(string tag) where T : Component {
+		GameObject obj = GameObject.FindGameObjectWithTag(tag);
+		return obj == null ? null : obj.GetComponent<T>();
+	}
+}
