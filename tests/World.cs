@@ -14,7 +14,7 @@ public static class World {
 
 	public static void Launch(bool freshInstall = true) {
 		Host.Quiet = true;
-		Host.PlayerPrefsPath = Path.Combine(Path.GetTempPath(), "galvovex-tests.playerprefs");
+		Host.PlayerPrefsPath = Path.Combine(Path.GetTempPath(), "galvovex-tests-" + System.Environment.ProcessId + ".playerprefs");
 		if (freshInstall) File.Delete(Host.PlayerPrefsPath);
 		Host.Reset();
 		Scenes.Register();
