@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using Prime31;
 using UnityEngine;
 
@@ -28,8 +29,29 @@ public class BuyingManager : MonoBehaviourGUI
 		}else{
 			publicKey = "YOUR_GOOGLE_PLAY_PUBLIC_KEY";
 		}
+		GoogleIABManager.purchaseSucceededEvent += purchaseSucceededEvent;
+		GoogleIABManager.queryInventorySucceededEvent += queryInventorySucceededEvent;
 		GoogleIAB.init(publicKey);
 		
+	}
+	void OnDestroy()
+	{
+		GoogleIABManager.purchaseSucceededEvent -= purchaseSucceededEvent;
+		GoogleIABManager.queryInventorySucceededEvent -= queryInventorySucceededEvent;
+	}
+	void purchaseSucceededEvent(GooglePurchase purchase)
+	{
+		PurchaseSuccessComplete(purchase.productId);
+	}
+	// Each owned product is applied again; restoring holds for each, not only the first.
+	void queryInventorySucceededEvent(List<GooglePurchase> purchases, List<GoogleSkuInfo> skus)
+	{
+		bool restore = StaticManager.restoring;
+		foreach(GooglePurchase purchase in purchases)
+		{
+			StaticManager.restoring = restore;
+			PurchaseSuccessComplete(purchase.productId);
+		}
 	}
 	void BuyItem(string item)
 	{

@@ -104,6 +104,10 @@ namespace UnityEngine {
 		internal static List<GameObject> Scene() { return scene; }
 
 		internal static void Reset() {
+			// the old world ends as an app quits: OnDestroy for every script that woke
+			foreach (GameObject go in scene.ToArray())
+				foreach (Component c in go.components.ToArray())
+					if (c.awoken && !c.destroyed) Message(c, "OnDestroy");
 			foreach (GameObject go in scene) {
 				go.destroyed = true;
 				foreach (Component c in go.components) c.destroyed = true;
