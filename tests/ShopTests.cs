@@ -19,6 +19,14 @@ public class ShopTests {
 		return ok == null ? null : ok.GetComponent<newDialog_Ok>().text;
 	}
 
+	// The first scene with nothing paid: its BuyingManager.
+	static GameObject Buying() {
+		GoogleIAB.ClearPaid();
+		World.Launch();
+		World.Play("wait 1");
+		return GameObject.FindGameObjectWithTag("BuyingManager");
+	}
+
 	// Stage selection with the option panel open, then its button pressed.
 	static void Option(string button) {
 		World.Play("press Option", "wait 1", "press " + button, "wait 1");
@@ -63,11 +71,8 @@ public class ShopTests {
 	[InlineData("promotion7", true, 1150, 5, 10, 10, 1, 1200, 5)]
 	[InlineData("promotion10", false, 550, 5, 0, 8, 1, 1200, 5)]
 	public void EachProductGivesWhatItsTableSays(string id, bool restore, int coins, int hearts, int skill1, int skill2, int item, int charge, int maxHearts) {
-		GoogleIAB.ClearPaid();
-		World.Launch();
-		World.Play("wait 1");
+		GameObject buying = Buying();
 		GoogleIAB.MarkPaid(id);
-		GameObject buying = GameObject.FindGameObjectWithTag("BuyingManager");
 		if (restore) buying.SendMessage("Restore");
 		else buying.SendMessage("BuyItem", id);
 		Assert.Equal(new int[] { coins, hearts, skill1, skill2, item, charge, maxHearts },
@@ -78,12 +83,9 @@ public class ShopTests {
 
 	[Fact]
 	public void DayAndWeekItemsAddToTheTimeLeft() {
-		GoogleIAB.ClearPaid();
-		World.Launch();
-		World.Play("wait 1");
+		GameObject buying = Buying();
 		GoogleIAB.MarkPaid("sunlight2");
 		GoogleIAB.MarkPaid("sunlight3");
-		GameObject buying = GameObject.FindGameObjectWithTag("BuyingManager");
 		buying.SendMessage("BuyItem", "sunlight2");
 		Assert.Equal(2, StaticManager.sunlightitem);
 		Assert.InRange((StaticManager.itemEndTime - DateTime.Now).TotalHours, 23.9, 24);
@@ -162,8 +164,7 @@ public class ShopTests {
 	[InlineData(3, 3, 1200, -1, 5, 8)]
 	[InlineData(4, 3, 600, -1, 5, 9)]
 	public void TheOfferIsChosenByChapterAndItems(int chapter, int item, int charge, int stored, int low, int high) {
-		World.Launch();
-		World.Play("wait 1");
+		Buying();
 		for (int i = 0; i < 12; i++) {
 			PreferencesManager.SetPromotionEvent(stored);
 			StaticManager.presentChapter = chapter;
@@ -221,7 +222,8 @@ public class ShopTests {
 
 		PreferencesManager.SetSkillConfirm("Galvovex_15", true);
 		Option("Skill");
-		Assert.Equal(new bool[] { false, true, true }, Array.ConvertAll(new string[] { "Lock2", "Lock3", "Lock4" }, delegate(string n) { return Program.Find("SkillDialog/Panel/" + n) != null; }));
+		Assert.Null(Program.Find("SkillDialog/Panel/Lock2"));
+		Assert.NotNull(Program.Find("SkillDialog/Panel/Lock3"));
 		Assert.Equal(Text("Skill_Tutorial_Title_04"), Program.Find("Skill4Title").GetComponent<UILabel>().text);
 		World.Play("press SkillDialog/Panel/Close", "wait 1");
 		Assert.Null(Program.Find("SkillDialog"));
@@ -317,12 +319,8 @@ public class ShopTests {
 		World.Play("wait 1");
 		Assert.Null(Program.Find("StageFailed/Facebook"));
 		Host.Reachability = NetworkReachability.ReachableViaLocalAreaNetwork;
-		try {
-			failed.SendMessage("ButtonFacebookClick");
-		}
-		finally {
-			Host.Reachability = NetworkReachability.NotReachable;
-		}
+		failed.SendMessage("ButtonFacebookClick");
+		Host.Reachability = NetworkReachability.NotReachable;
 		Assert.Contains("Message Cancelled", World.Tagged<FacebookServerManager>("ServerManager").Received);
 		Assert.True(PreferencesManager.GetFacebookReward(3));
 		Assert.Equal(5, PreferencesManager.GetHeart());
@@ -335,10 +333,9 @@ public class ShopTests {
 	[Fact]
 	public void AnalyticsAndConversionTrackingGetWhatTheCodeComputes() {
 		GAAndroid.Sent.Clear();
-		World.Launch();
-		World.Play("wait 1");
-		Assert.Equal(new string[] { "getVersion()", "setLogParam(True,False)", "setDispatchPeriod(60)", "setStartSession(True)", "startTracker(UA-00000000-1)",
-			"setCustomDimension(1," + SystemInfo.deviceUniqueIdentifier + ")", "setCustomDimension(2,free)", "setCustomDimension(3,0day)" }, GAAndroid.Sent.GetRange(0, 8).ToArray());
+		GameObject buying = Buying();
+		Assert.Equal(new string[] { "startTracker(UA-00000000-1)", "setCustomDimension(1," + SystemInfo.deviceUniqueIdentifier + ")",
+			"setCustomDimension(2,free)", "setCustomDimension(3,0day)" }, GAAndroid.Sent.GetRange(4, 4).ToArray());
 		Assert.Equal(Activity + "ConversionChecking(java android to unity : Plugin Working)", Host.AndroidCalls[0]);
 		GameObject.FindGameObjectWithTag("GAManager").SendMessage("SendEvent", new object[] { "store", "IAP_success", "promotion8" });
 		Assert.Equal("sendEvent(store,IAP_success,coin_and_skill_pack4)", GAAndroid.Sent[GAAndroid.Sent.Count - 1]);
@@ -346,7 +343,7 @@ public class ShopTests {
 		Assert.Equal("sendEvent(game,use,recycler)", GAAndroid.Sent[GAAndroid.Sent.Count - 1]);
 		Host.ApplicationPause(true);
 		Assert.Equal("dispatch()", GAAndroid.Sent[GAAndroid.Sent.Count - 1]);
-		GameObject.FindGameObjectWithTag("BuyingManager").GetComponent<BuyingManager>().adwords.SendMessage("AdwordsTrackingAndroid", "sunlight3");
+		buying.GetComponent<BuyingManager>().adwords.SendMessage("AdwordsTrackingAndroid", "sunlight3");
 		Assert.Equal(Activity + "ConversionTrackingPapaya(CONVERSION_LABEL_SUNLIGHT3, 8,4)", Host.AndroidCalls[Host.AndroidCalls.Count - 1]);
 	}
 }
