@@ -3,7 +3,8 @@ using System.Collections.Generic;
 
 /// <summary>
 /// Kept across scenes on the object tagged WindowManager (beside MyLocalization). Holds a stack of
-/// WindowData: the scene on screen reads its entry with Peek, and going back pops entries.
+/// WindowData: the scene on screen reads its entry with Peek, and going back pops entries. Each load
+/// tells the status bar (UIStatus) which scene comes.
 /// </summary>
 public class WindowManager : MonoBehaviour {
 	private List<WindowData> stack = new List<WindowData>();
@@ -48,6 +49,7 @@ public class WindowManager : MonoBehaviour {
 	
 	public void LoadLevel(WindowData data) {
 		Push(data);
+		GameObject.FindGameObjectWithTag("UIStatus").SendMessage("HidePanel", data.level);
 		Application.LoadLevel(data.level);
 	}
 	
@@ -59,6 +61,7 @@ public class WindowManager : MonoBehaviour {
 		WindowData top = Peek();
 		if(top == null || top.level != level)
 			stack.Add(new WindowData(level));
+		GameObject.FindGameObjectWithTag("UIStatus").SendMessage("HidePanel", level);
 		Application.LoadLevel(level);
 	}
 }
