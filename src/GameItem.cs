@@ -110,7 +110,7 @@ public class GameItem : StateBehaviour<States> {
                     rewardlabel.text = StaticManager.skill1.ToString();
                 }
             }
-            else
+            else if (state != States.LOCK)
             {
                 rewardgo.SetActive(false);
                 pricego.SetActive(true);
@@ -132,7 +132,7 @@ public class GameItem : StateBehaviour<States> {
                     rewardlabel.text = StaticManager.skill2.ToString();
                 }
             }
-            else
+            else if (state != States.LOCK)
             {
                 rewardgo.SetActive(false);
                 pricego.SetActive(true);
@@ -154,7 +154,7 @@ public class GameItem : StateBehaviour<States> {
                     rewardlabel.text = StaticManager.skill3.ToString();
                 }
             }
-            else
+            else if (state != States.LOCK)
             {
                 rewardgo.SetActive(false);
                 pricego.SetActive(true);
@@ -176,7 +176,7 @@ public class GameItem : StateBehaviour<States> {
                     rewardlabel.text = StaticManager.skill4.ToString();
                 }
             }
-            else
+            else if (state != States.LOCK)
             {
                 rewardgo.SetActive(false);
                 pricego.SetActive(true);
