@@ -4,7 +4,7 @@ using System.Collections.Generic;
 /// <summary>
 /// The scripted motion the map gives a cell or a wall: it goes through path (local positions) at
 /// speed, from the start of play (START) or when the tutorial message appearMsg arrives
-/// (MESSAGE, through OnPlay). A cell that starts to move lets go of its tentacles.
+/// (MESSAGE, through OnPlay).
 /// </summary>
 public class Movement : PausibleBehaviour {
 
@@ -54,14 +54,6 @@ public class Movement : PausibleBehaviour {
 		isPlaying = true;
 		hasPlayed = true;
 		pathIndex = 0;
-
-		ActiveCell ac = moveObject.GetComponent<ActiveCell>();
-		InactiveCell ic = moveObject.GetComponent<InactiveCell>();
-		if(ac != null) {
-			board.Disconnect(ac);
-		} else if(ic != null) {
-			board.Disconnect(ic);
-		}
 	}
 
 	protected override void PausibleUpdate() {
