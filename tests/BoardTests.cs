@@ -65,6 +65,9 @@ public class BoardTests {
 	[Fact]
 	public void AnAttackTakesAnEnemyCellAndASupplyFeedsAnAlly() {
 		Open(4);
+		Still(4);
+		Still(5);
+		Active(1).seed = 60;
 		int ally = Cell(2).seed;
 		World.Play("drag 1 2", "wait 2");
 		Assert.Equal(Tentacler.State.LINKED, Out(1, 2).state);
@@ -80,6 +83,7 @@ public class BoardTests {
 	[Fact]
 	public void ASwipeAcrossATentacleSendsTheFrontIntoTheTargetAndTheRestBack() {
 		Open(2);
+		Still(4);
 		Active(1).seed = 60;
 		World.Play("drag 1 2");
 		Assert.True(Until(() => Cell(2).tribe == CellBase.Tribe.GALVOVEX, 4f));
@@ -128,6 +132,7 @@ public class BoardTests {
 	[Fact]
 	public void TakingTheLastEnemyCellShowsSuccess() {
 		Open(2);
+		Still(4);
 		Active(1).seed = 80;
 		World.Play("drag 1 2");
 		Assert.True(Until(() => Cell(2).tribe == CellBase.Tribe.GALVOVEX, 4f));
@@ -153,6 +158,8 @@ public class BoardTests {
 	[Fact]
 	public void TakingTheKingEndsTheLevel() {
 		Open(3);
+		Still(4);
+		Still(5);
 		Active(1).seed = 90;
 		World.Play("drag 1 5");
 		Assert.True(Until(() => Shown("StageClear"), 10f));
