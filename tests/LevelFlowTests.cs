@@ -1,11 +1,7 @@
-using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-/// <summary>
-/// A level from its start to its result panels, on the example's scenes: the start sequence, the
-/// timer, the pause panel, the results and the tutorials, and the rules they rest on.
-/// </summary>
+// A level from its start to its result panels, and the rules they rest on.
 public class LevelFlowTests {
 
 	static WindowManager Windows() {
@@ -110,7 +106,7 @@ public class LevelFlowTests {
 		World.ToStageSelection();
 		Open(4);
 		World.Play("wait 3", "wait 22.5");
-		Assert.False(Program.Find("Timer/TimerNormal") != null);
+		Assert.Null(Program.Find("Timer/TimerNormal"));
 		Assert.InRange(Program.Find("TimerDefence/Slider").GetComponent<UISlider>().value, 0.45f, 0.55f);
 		World.Play("wait 25");
 		Assert.NotNull(Program.Find("StageClear"));
