@@ -1,0 +1,151 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The computer opponents on the shipped levels, driven by CellAI every timeRate seconds of play,
+/// and the board queries and actions of CellAI that their rules rest on.
+/// </summary>
+public class AITests {
+
+	// Stage selection, then the level as a click on it loads it; play begins after the start
+	// sequence.
+	static void Level(int level) {
+		World.ToStageSelection();
+		GameObject.FindGameObjectWithTag("StageSelection").SendMessage("LoadLevel", level);
+		World.Play("wait 5");
+	}
+
+	static CellBase Cell(int tID) {
+		return (CellBase)Program.Hole(tID.ToString());
+	}
+
+	static CellAI AI(int tID) {
+		return Cell(tID).GetComponent<CellAI>();
+	}
+
+	static List<Tentacler> Out(int tID) {
+		return AI(tID).GetAllTentaclers(Cell(tID));
+	}
+
+	// Steps frames until the condition holds or the seconds have passed.
+	static bool Until(Func<bool> condition, float seconds) {
+		for (float t = 0f; t < seconds && !condition(); t += World.Frame) Host.Step(World.Frame);
+		return condition();
+	}
+
+	static int Target(Tentacler t) {
+		return t.target.tID;
+	}
+
+	[Fact]
+	public void Super01ThreatenedCellAnswersItsAttacker() {
+		World.ToStageSelection();
+		World.Play("press Level1", "wait 4", "press Bubble", "wait 1", "drag 1 2", "wait 3", "press AnchorCenter/Bubble", "wait 1");
+		Assert.IsType<AI_Super_01>(AI(4).ai);
+		Assert.Empty(Out(4));
+
+		World.Play("drag 2 4");
+		Assert.True(Until(delegate { return Out(4).Count > 0; }, 6f));
+		Assert.Equal(2, Target(Out(4)[0]));
+		Assert.Equal(0, Host.ErrorCount);
+	}
+
+	[Fact]
+	public void Super02TakesTheNearestNeutralCellItCanReachOnlyWhilePlaying() {
+		Level(2);
+		Assert.IsType<AI_Super_02>(AI(4).ai);
+		// strong enough to reach cell 2, but paused: the AI takes no turn
+		Assert.True(Until(delegate { return Cell(4).seed >= 24; }, 50f));
+		World.Play("press Pause", "wait 30");
+		Assert.Empty(Out(4));
+
+		World.Play("press Resume");
+		// cell 3 is nearer, but behind the wall
+		Assert.True(Until(delegate { return Out(4).Count > 0; }, 6f));
+		Assert.Equal(2, Target(Out(4)[0]));
+		Assert.True(Until(delegate { return Cell(2).tribe == CellBase.Tribe.PEEPEE; }, 5f));
+		Assert.Equal(CellBase.Tribe.NEUTRALITY, Cell(3).tribe);
+		Assert.Equal(0, Host.ErrorCount);
+	}
+
+	[Fact]
+	public void Super03CellWithNoSeedsDrawsItsTentaclesBack() {
+		Level(3);
+		World.Play("press Ok");
+		Assert.IsType<AI_Super_03>(AI(5).ai);
+		// the king supplies its ally until it has no seeds left
+		Assert.True(Until(delegate { return Out(5).Count > 0 && Out(5)[0].state == Tentacler.State.LINKED; }, 10f));
+		Tentacler supply = Out(5)[0];
+		Assert.Equal(4, Target(supply));
+		Assert.True(Until(delegate { return Cell(5).seed == 0; }, 5f));
+
+		Assert.True(Until(delegate { return Out(5).Count == 0; }, 5.5f));
+		Assert.Equal(Tentacler.State.RETURNING, supply.state);
+		Assert.Equal(0, Host.ErrorCount);
+	}
+
+	[Fact]
+	public void Tellator02StrongCellTakesTheNeutralCell() {
+		Level(4);
+		Assert.IsType<AI_Tellator_02>(AI(4).ai);
+		Assert.True(Until(delegate { return Out(4).Count > 0; }, 15f));
+		Assert.Equal(3, Target(Out(4)[0]));
+		Assert.Empty(Out(5));
+
+		Assert.True(Until(delegate { return Cell(3).tribe == CellBase.Tribe.TELLATOR; }, 5f));
+		// the taken cell plays by its taker's rules, its turns drawn from the level's AI delay
+		CellAI taken = AI(3);
+		Assert.IsType<AI_Tellator_02>(taken.ai);
+		Assert.InRange(taken.timeRate, 3f, 5f);
+		Assert.Equal(0, Host.ErrorCount);
+	}
+
+	// Level 2: cell 4 at (3.5, 0.5); neutral cell 2 is 5.59 away, neutral cell 3 4.74 away behind
+	// the wall.
+	[Theory]
+	[InlineData(5f, new int[0])]
+	[InlineData(6f, new[] { 2 })]
+	[InlineData(100f, new[] { 2 })]
+	public void ReachWithinBudgetAndPastNoWall(float budget, int[] reached) {
+		Level(2);
+		CellAI ai = AI(4);
+		List<CellBase> cells = ai.FilterReachable(Cell(4), ai.GetAllNeuCells(), budget);
+		Assert.Equal(reached, cells.ConvertAll(delegate(CellBase c) { return c.tID; }).ToArray());
+	}
+
+	[Fact]
+	public void RiskRisesWithAttackAndFallsWithSupply() {
+		Level(4);
+		World.Play("drag 1 3", "drag 2 1");
+		CellAI ai = AI(1);
+		Assert.True(ai.GetRisk(Cell(3)) > 0f);
+		Assert.True(ai.GetRisk(Cell(1)) < 0f);
+		Assert.Equal(0f, ai.GetRisk(Cell(4)));
+
+		List<CellBase> cells = new List<CellBase> { Cell(4), Cell(1), Cell(3) };
+		ai.SortRisk(cells, true);
+		Assert.Equal(new[] { 3, 4, 1 }, cells.ConvertAll(delegate(CellBase c) { return c.tID; }).ToArray());
+		ai.SortRisk(cells, false);
+		Assert.Equal(new[] { 1, 4, 3 }, cells.ConvertAll(delegate(CellBase c) { return c.tID; }).ToArray());
+	}
+
+	[Fact]
+	public void CutNearTheSourceSendsTheWholeTentacleIntoItsTarget() {
+		Level(4);
+		World.Play("drag 1 2", "wait 1");
+		CellAI ai = AI(1);
+		Tentacler t = ai.GetTentacler(Cell(1), Cell(2));
+		Assert.Equal(Tentacler.State.LINKED, ai.GetTentaclerState(t));
+		int carried = t.seed, target = Cell(2).seed, source = Cell(1).seed;
+
+		ai.CutDistance(t, 0.1f);
+		Assert.Equal(Tentacler.State.SPREADING, t.state);
+		Assert.True(Until(delegate { return t.state == Tentacler.State.IDLE; }, 3f));
+		// at most one core sat within 0.1 of the source; a seed a second grows meanwhile
+		Assert.True(Cell(2).seed >= target + carried - 1);
+		Assert.True(Cell(1).seed <= source + 1 + 3);
+		Assert.Equal(0, Host.ErrorCount);
+	}
+}
