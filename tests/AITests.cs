@@ -56,6 +56,7 @@ public class AITests {
 	public void Super02TakesTheNearestNeutralCellItCanReachOnlyWhilePlaying() {
 		Level(2);
 		Assert.IsType<AI_Super_02>(AI(4).ai);
+		Assert.InRange(AI(4).timeRate, 3f, 5f);
 		// strong enough to reach cell 2, but paused: the AI takes no turn
 		Assert.True(Until(delegate { return Cell(4).seed >= 24; }, 50f));
 		World.Play("press Pause", "wait 30");
@@ -129,6 +130,7 @@ public class AITests {
 		Assert.Equal(new[] { 3, 4, 1 }, cells.ConvertAll(delegate(CellBase c) { return c.tID; }).ToArray());
 		ai.SortRisk(cells, false);
 		Assert.Equal(new[] { 1, 4, 3 }, cells.ConvertAll(delegate(CellBase c) { return c.tID; }).ToArray());
+		Assert.Equal(0, Host.ErrorCount);
 	}
 
 	[Fact]
