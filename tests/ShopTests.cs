@@ -21,7 +21,6 @@ public class ShopTests {
 
 	// The first scene with nothing paid: its BuyingManager.
 	static GameObject Buying() {
-		GoogleIAB.ClearPaid();
 		World.Launch();
 		World.Play("wait 1");
 		return GameObject.FindGameObjectWithTag("BuyingManager");
@@ -34,7 +33,6 @@ public class ShopTests {
 
 	[Fact]
 	public void AnUnpaidTryBuysNothingAndAPaidCoinPackIsAppliedWithItsAnimationAndTracking() {
-		GoogleIAB.ClearPaid();
 		World.ToStageSelection();
 		GAAndroid.Sent.Clear();
 		World.Play("press ShopCoin", "wait 1", "press Item1", "press Yes", "wait 1");
@@ -95,7 +93,6 @@ public class ShopTests {
 
 	[Fact]
 	public void RestoreGivesOwnedProductsBackOnceAndFailsWhenNothingComesBack() {
-		GoogleIAB.ClearPaid();
 		World.ToStageSelection();
 		Option("Setting");
 		World.Play("press Restore", "press Yes", "wait 4.5");
@@ -117,7 +114,6 @@ public class ShopTests {
 	// purchase has destroyed.
 	[Fact]
 	public void APaidChapterOpensItsGate() {
-		GoogleIAB.ClearPaid();
 		World.ToStageSelection();
 		GoogleIAB.MarkPaid("chapter1");
 		GameObject.FindGameObjectWithTag("ChapterData").SendMessage("Payment");
@@ -131,7 +127,6 @@ public class ShopTests {
 	// the option panel's button counts down its 30 minutes.
 	[Fact]
 	public void AnOfferShowsForThirtyMinutesWithItsCountdown() {
-		GoogleIAB.ClearPaid();
 		World.ToStageSelection();
 		PreferencesManager.SetLastPlayLevel(20);
 		PreferencesManager.SetRock(1, true);

@@ -17,6 +17,8 @@ public static class World {
 		Host.PlayerPrefsPath = Path.Combine(Path.GetTempPath(), "galvovex-tests-" + System.Environment.ProcessId + ".playerprefs");
 		if (freshInstall) File.Delete(Host.PlayerPrefsPath);
 		Host.Reset();
+		// a product a test marked paid stays paid only in that test
+		Prime31.GoogleIAB.ClearPaid();
 		Scenes.Register();
 		Host.LoadScene(Scenes.First);
 		Host.Step(Frame);
