@@ -17,22 +17,12 @@ public class AITests {
 		World.Play("wait 5");
 	}
 
-	static CellBase Cell(int tID) {
-		return (CellBase)Program.Hole(tID.ToString());
-	}
-
 	static CellAI AI(int tID) {
-		return Cell(tID).GetComponent<CellAI>();
+		return World.Cell(tID).GetComponent<CellAI>();
 	}
 
 	static List<Tentacler> Out(int tID) {
-		return AI(tID).GetAllTentaclers(Cell(tID));
-	}
-
-	// Steps frames until the condition holds or the seconds have passed.
-	static bool Until(Func<bool> condition, float seconds) {
-		for (float t = 0f; t < seconds && !condition(); t += World.Frame) Host.Step(World.Frame);
-		return condition();
+		return AI(tID).GetAllTentaclers(World.Cell(tID));
 	}
 
 	static int Target(Tentacler t) {
@@ -47,7 +37,7 @@ public class AITests {
 		Assert.Empty(Out(4));
 
 		World.Play("drag 2 4");
-		Assert.True(Until(delegate { return Out(4).Count > 0; }, 6f));
+		Assert.True(World.Until(delegate { return Out(4).Count > 0; }, 6f));
 		Assert.Equal(2, Target(Out(4)[0]));
 		Assert.Equal(0, Host.ErrorCount);
 	}
@@ -58,16 +48,16 @@ public class AITests {
 		Assert.IsType<AI_Super_02>(AI(4).ai);
 		Assert.InRange(AI(4).timeRate, 3f, 5f);
 		// strong enough to reach cell 2, but paused: the AI takes no turn
-		Assert.True(Until(delegate { return Cell(4).seed >= 24; }, 50f));
+		Assert.True(World.Until(delegate { return World.Cell(4).seed >= 24; }, 50f));
 		World.Play("press Pause", "wait 30");
 		Assert.Empty(Out(4));
 
 		World.Play("press Resume");
 		// cell 3 is nearer, but behind the wall
-		Assert.True(Until(delegate { return Out(4).Count > 0; }, 6f));
+		Assert.True(World.Until(delegate { return Out(4).Count > 0; }, 6f));
 		Assert.Equal(2, Target(Out(4)[0]));
-		Assert.True(Until(delegate { return Cell(2).tribe == CellBase.Tribe.PEEPEE; }, 5f));
-		Assert.Equal(CellBase.Tribe.NEUTRALITY, Cell(3).tribe);
+		Assert.True(World.Until(delegate { return World.Cell(2).tribe == CellBase.Tribe.PEEPEE; }, 5f));
+		Assert.Equal(CellBase.Tribe.NEUTRALITY, World.Cell(3).tribe);
 		Assert.Equal(0, Host.ErrorCount);
 	}
 
@@ -77,12 +67,12 @@ public class AITests {
 		World.Play("press Ok");
 		Assert.IsType<AI_Super_03>(AI(5).ai);
 		// the king supplies its ally until it has no seeds left
-		Assert.True(Until(delegate { return Out(5).Count > 0 && Out(5)[0].state == Tentacler.State.LINKED; }, 10f));
+		Assert.True(World.Until(delegate { return Out(5).Count > 0 && Out(5)[0].state == Tentacler.State.LINKED; }, 10f));
 		Tentacler supply = Out(5)[0];
 		Assert.Equal(4, Target(supply));
-		Assert.True(Until(delegate { return Cell(5).seed == 0; }, 5f));
+		Assert.True(World.Until(delegate { return World.Cell(5).seed == 0; }, 5f));
 
-		Assert.True(Until(delegate { return Out(5).Count == 0; }, 5.5f));
+		Assert.True(World.Until(delegate { return Out(5).Count == 0; }, 5.5f));
 		Assert.Equal(Tentacler.State.RETURNING, supply.state);
 		Assert.Equal(0, Host.ErrorCount);
 	}
@@ -91,11 +81,11 @@ public class AITests {
 	public void Tellator02StrongCellTakesTheNeutralCell() {
 		Level(4);
 		Assert.IsType<AI_Tellator_02>(AI(4).ai);
-		Assert.True(Until(delegate { return Out(4).Count > 0; }, 15f));
+		Assert.True(World.Until(delegate { return Out(4).Count > 0; }, 15f));
 		Assert.Equal(3, Target(Out(4)[0]));
 		Assert.Empty(Out(5));
 
-		Assert.True(Until(delegate { return Cell(3).tribe == CellBase.Tribe.TELLATOR; }, 5f));
+		Assert.True(World.Until(delegate { return World.Cell(3).tribe == CellBase.Tribe.TELLATOR; }, 5f));
 		// the taken cell plays by its taker's rules, its turns drawn from the level's AI delay
 		CellAI taken = AI(3);
 		Assert.IsType<AI_Tellator_02>(taken.ai);
@@ -112,7 +102,7 @@ public class AITests {
 	public void ReachWithinBudgetAndPastNoWall(float budget, int[] reached) {
 		Level(2);
 		CellAI ai = AI(4);
-		List<CellBase> cells = ai.FilterReachable(Cell(4), ai.GetAllNeuCells(), budget);
+		List<CellBase> cells = ai.FilterReachable(World.Cell(4), ai.GetAllNeuCells(), budget);
 		Assert.Equal(reached, cells.ConvertAll(delegate(CellBase c) { return c.tID; }).ToArray());
 	}
 
@@ -121,11 +111,11 @@ public class AITests {
 		Level(4);
 		World.Play("drag 1 3", "drag 2 1");
 		CellAI ai = AI(1);
-		Assert.True(ai.GetRisk(Cell(3)) > 0f);
-		Assert.True(ai.GetRisk(Cell(1)) < 0f);
-		Assert.Equal(0f, ai.GetRisk(Cell(4)));
+		Assert.True(ai.GetRisk(World.Cell(3)) > 0f);
+		Assert.True(ai.GetRisk(World.Cell(1)) < 0f);
+		Assert.Equal(0f, ai.GetRisk(World.Cell(4)));
 
-		List<CellBase> cells = new List<CellBase> { Cell(4), Cell(1), Cell(3) };
+		List<CellBase> cells = new List<CellBase> { World.Cell(4), World.Cell(1), World.Cell(3) };
 		ai.SortRisk(cells, true);
 		Assert.Equal(new[] { 3, 4, 1 }, cells.ConvertAll(delegate(CellBase c) { return c.tID; }).ToArray());
 		ai.SortRisk(cells, false);
@@ -138,16 +128,16 @@ public class AITests {
 		Level(4);
 		World.Play("drag 1 2", "wait 1");
 		CellAI ai = AI(1);
-		Tentacler t = ai.GetTentacler(Cell(1), Cell(2));
+		Tentacler t = ai.GetTentacler(World.Cell(1), World.Cell(2));
 		Assert.Equal(Tentacler.State.LINKED, ai.GetTentaclerState(t));
-		int carried = t.seed, target = Cell(2).seed, source = Cell(1).seed;
+		int carried = t.seed, target = World.Cell(2).seed, source = World.Cell(1).seed;
 
 		ai.CutDistance(t, 0.1f);
 		Assert.Equal(Tentacler.State.SPREADING, t.state);
-		Assert.True(Until(delegate { return t.state == Tentacler.State.IDLE; }, 3f));
+		Assert.True(World.Until(delegate { return t.state == Tentacler.State.IDLE; }, 3f));
 		// at most one core sat within 0.1 of the source; a seed a second grows meanwhile
-		Assert.True(Cell(2).seed >= target + carried - 1);
-		Assert.True(Cell(1).seed <= source + 1 + 3);
+		Assert.True(World.Cell(2).seed >= target + carried - 1);
+		Assert.True(World.Cell(1).seed <= source + 1 + 3);
 		Assert.Equal(0, Host.ErrorCount);
 	}
 }

@@ -18,20 +18,9 @@ public class BoardTests {
 		return World.Tagged<GameBoard>("GameBoard");
 	}
 
-	static CellBase Cell(int tID) { return (CellBase)Program.Hole(tID.ToString()); }
-
 	static ActiveCell Active(int tID) { return (ActiveCell)Program.Hole(tID.ToString()); }
 
-	static Tentacler Out(int from, int to) { return Active(from).GetTentaclerTargetTo(Cell(to)); }
-
-	// Frames until the condition holds, at most seconds of game time.
-	static bool Until(Func<bool> done, float seconds) {
-		for (float t = 0f; t < seconds; t += World.Frame) {
-			if (done()) return true;
-			Host.Step(World.Frame);
-		}
-		return done();
-	}
+	static Tentacler Out(int from, int to) { return Active(from).GetTentaclerTargetTo(World.Cell(to)); }
 
 	// No seeds grow on the cell from now on, so counts can be compared exactly.
 	static void Freeze(params int[] tIDs) {
@@ -39,7 +28,7 @@ public class BoardTests {
 	}
 
 	// An enemy cell whose AI stays out of the way.
-	static void Still(int tID) { Cell(tID).GetComponent<CellAI>().ai = null; }
+	static void Still(int tID) { World.Cell(tID).GetComponent<CellAI>().ai = null; }
 
 	static bool Shown(string panel) { return Program.Find(panel) != null; }
 
@@ -52,12 +41,12 @@ public class BoardTests {
 		Tentacler t = Out(1, 2);
 		Assert.Equal(Tentacler.State.LINKING, t.state);
 		Assert.True(t.seed > 0);
-		Assert.True(Until(() => t.state == Tentacler.State.LINKED, 2f));
-		Assert.True(Until(() => Cell(2).tribe == CellBase.Tribe.GALVOVEX, 2f));
-		Assert.IsType<ActiveCell>(Cell(2));
-		Assert.Equal("Touchable", Cell(2).gameObject.tag);
+		Assert.True(World.Until(() => t.state == Tentacler.State.LINKED, 2f));
+		Assert.True(World.Until(() => World.Cell(2).tribe == CellBase.Tribe.GALVOVEX, 2f));
+		Assert.IsType<ActiveCell>(World.Cell(2));
+		Assert.Equal("Touchable", World.Cell(2).gameObject.tag);
 		// the tentacle goes on feeding the cell it took
-		Assert.Same(Cell(2), t.target);
+		Assert.Same(World.Cell(2), t.target);
 		Assert.Equal(Tentacler.State.LINKED, t.state);
 		Assert.Equal(0, Host.ErrorCount);
 	}
@@ -68,14 +57,14 @@ public class BoardTests {
 		Still(4);
 		Still(5);
 		Active(1).seed = 60;
-		int ally = Cell(2).seed;
+		int ally = World.Cell(2).seed;
 		World.Play("drag 1 2", "wait 2");
 		Assert.Equal(Tentacler.State.LINKED, Out(1, 2).state);
 		// 2 s of its own growth give 2 seeds; the supply gives many more
-		Assert.True(Cell(2).seed - ally > 8);
+		Assert.True(World.Cell(2).seed - ally > 8);
 		World.Play("drag 2 4");
-		Assert.True(Until(() => Cell(4).tribe == CellBase.Tribe.GALVOVEX, 6f));
-		Assert.Equal(CellBase.Tribe.TELLATOR, Cell(5).tribe);
+		Assert.True(World.Until(() => World.Cell(4).tribe == CellBase.Tribe.GALVOVEX, 6f));
+		Assert.Equal(CellBase.Tribe.TELLATOR, World.Cell(5).tribe);
 		Assert.False(Shown("StageClear"));
 		Assert.Equal(0, Host.ErrorCount);
 	}
@@ -86,19 +75,19 @@ public class BoardTests {
 		Still(4);
 		Active(1).seed = 60;
 		World.Play("drag 1 2");
-		Assert.True(Until(() => Cell(2).tribe == CellBase.Tribe.GALVOVEX, 4f));
+		Assert.True(World.Until(() => World.Cell(2).tribe == CellBase.Tribe.GALVOVEX, 4f));
 		World.Play("wait 0.5");
 		Freeze(1, 2);
 		Tentacler t = Out(1, 2);
 		// across the middle of 1 (-3.5, -1) -> 2 (-2, 1.5)
 		World.Play("swipe -2.2 -0.1 -3.3 0.6");
 		Assert.Equal(Tentacler.State.SPREADING, t.state);
-		int source = Cell(1).seed, target = Cell(2).seed;
+		int source = World.Cell(1).seed, target = World.Cell(2).seed;
 		int back = t.tentaclers[0].coreList.Count, front = t.tentaclers[1].coreList.Count;
 		Assert.True(back > 0 && front > 0);
-		Assert.True(Until(() => t.state == Tentacler.State.IDLE, 3f));
-		Assert.Equal(target + front, Cell(2).seed);
-		Assert.Equal(source + back, Cell(1).seed);
+		Assert.True(World.Until(() => t.state == Tentacler.State.IDLE, 3f));
+		Assert.Equal(target + front, World.Cell(2).seed);
+		Assert.Equal(source + back, World.Cell(1).seed);
 		Assert.Equal(0, Host.ErrorCount);
 	}
 
@@ -106,27 +95,27 @@ public class BoardTests {
 	public void ReturningGivesTheSeedsBack() {
 		Open(2);
 		Freeze(1);
-		int seed = Cell(1).seed;
+		int seed = World.Cell(1).seed;
 		World.Play("drag 1 2");
 		Tentacler t = Out(1, 2);
 		// the seeds it grows on are paid by its source, one for each seed distance
-		Assert.Equal(seed, Cell(1).seed + t.seed);
+		Assert.Equal(seed, World.Cell(1).seed + t.seed);
 		Assert.Equal(Mathf.CeilToInt(t.distance / t.seedDistance), t.seed);
-		Cell(1).GetComponent<CellAI>().SetReturn(t);
-		Assert.True(Until(() => t.state == Tentacler.State.IDLE, 2f));
-		Assert.Equal(seed, Cell(1).seed);
+		World.Cell(1).GetComponent<CellAI>().SetReturn(t);
+		Assert.True(World.Until(() => t.state == Tentacler.State.IDLE, 2f));
+		Assert.Equal(seed, World.Cell(1).seed);
 		Assert.Equal(0, Host.ErrorCount);
 	}
 
 	[Fact]
 	public void AWallMakesACellUnreachable() {
 		GameBoard board = Open(2);
-		Assert.False(board.IsRechable(Cell(1), Cell(4)));
-		Assert.True(board.IsRechable(Cell(1), Cell(2)));
-		int seed = Cell(1).seed;
+		Assert.False(board.IsRechable(World.Cell(1), World.Cell(4)));
+		Assert.True(board.IsRechable(World.Cell(1), World.Cell(2)));
+		int seed = World.Cell(1).seed;
 		World.Play("drag 1 4");
 		Assert.Equal(0, Active(1).GetBusyTentaclerCount());
-		Assert.True(Cell(1).seed >= seed);
+		Assert.True(World.Cell(1).seed >= seed);
 	}
 
 	[Fact]
@@ -135,10 +124,10 @@ public class BoardTests {
 		Still(4);
 		Active(1).seed = 80;
 		World.Play("drag 1 2");
-		Assert.True(Until(() => Cell(2).tribe == CellBase.Tribe.GALVOVEX, 4f));
+		Assert.True(World.Until(() => World.Cell(2).tribe == CellBase.Tribe.GALVOVEX, 4f));
 		World.Play("wait 2", "drag 2 4");
-		Assert.True(Until(() => Shown("StageClear"), 10f));
-		Assert.Equal(CellBase.Tribe.GALVOVEX, Cell(4).tribe);
+		Assert.True(World.Until(() => Shown("StageClear"), 10f));
+		Assert.Equal(CellBase.Tribe.GALVOVEX, World.Cell(4).tribe);
 		Assert.False(Shown("StageFailed"));
 		Assert.Equal(0, Host.ErrorCount);
 	}
@@ -148,9 +137,9 @@ public class BoardTests {
 		Open(3);
 		Still(4);
 		Active(4).seed = 200;
-		Cell(4).GetComponent<CellAI>().SetTarget(Cell(4), Cell(1));
-		Assert.True(Until(() => Shown("StageFailed"), 15f));
-		Assert.Equal(CellBase.Tribe.PEEPEE, Cell(1).tribe);
+		World.Cell(4).GetComponent<CellAI>().SetTarget(World.Cell(4), World.Cell(1));
+		Assert.True(World.Until(() => Shown("StageFailed"), 15f));
+		Assert.Equal(CellBase.Tribe.PEEPEE, World.Cell(1).tribe);
 		Assert.False(Shown("StageClear"));
 		Assert.Equal(0, Host.ErrorCount);
 	}
@@ -162,10 +151,10 @@ public class BoardTests {
 		Still(5);
 		Active(1).seed = 90;
 		World.Play("drag 1 5");
-		Assert.True(Until(() => Shown("StageClear"), 10f));
-		Assert.Equal(CellBase.Tribe.GALVOVEX, Cell(5).tribe);
+		Assert.True(World.Until(() => Shown("StageClear"), 10f));
+		Assert.Equal(CellBase.Tribe.GALVOVEX, World.Cell(5).tribe);
 		// another enemy cell is still there: the king alone ended the level
-		Assert.Equal(CellBase.Tribe.PEEPEE, Cell(4).tribe);
+		Assert.Equal(CellBase.Tribe.PEEPEE, World.Cell(4).tribe);
 		Assert.Equal(0, Host.ErrorCount);
 	}
 
@@ -199,8 +188,8 @@ public class BoardTests {
 		Assert.Equal(level, Active(1).level);
 		Assert.Equal(size, Active(1).transform.Find("Image").localScale.x, 3);
 		Assert.Equal(level, Active(1).GetAvailableTentaclerCount());
-		Assert.True(Active(1).SendTentacler(Cell(2)));
-		Assert.Equal(level > 1, Active(1).SendTentacler(Cell(3)));
+		Assert.True(Active(1).SendTentacler(World.Cell(2)));
+		Assert.Equal(level > 1, Active(1).SendTentacler(World.Cell(3)));
 	}
 
 	[Fact]
@@ -210,9 +199,9 @@ public class BoardTests {
 		Active(1).seed = 60;
 		Active(4).seed = 60;
 		World.Play("drag 1 4");
-		Cell(4).GetComponent<CellAI>().SetTarget(Cell(4), Cell(1));
+		World.Cell(4).GetComponent<CellAI>().SetTarget(World.Cell(4), World.Cell(1));
 		Tentacler mine = Out(1, 4), theirs = Out(4, 1);
-		Assert.True(Until(() => mine.state == Tentacler.State.LOCKED && theirs.state == Tentacler.State.LOCKED, 5f));
+		Assert.True(World.Until(() => mine.state == Tentacler.State.LOCKED && theirs.state == Tentacler.State.LOCKED, 5f));
 		Assert.Equal(mine.fullDistance / 2, mine.distance, 3);
 		Assert.Equal(theirs.fullDistance / 2, theirs.distance, 3);
 		// held there: neither tip reaches the other cell
@@ -227,14 +216,14 @@ public class BoardTests {
 		Still(4);
 		Still(5);
 		Freeze(1, 2);
-		int total = Cell(1).seed + Cell(2).seed;
+		int total = World.Cell(1).seed + World.Cell(2).seed;
 		World.Play("drag 1 2");
 		Tentacler t = Out(1, 2);
 		for (int i = 0; i < 60; i++) {
 			Host.Step(World.Frame);
-			Assert.Equal(total, Cell(1).seed + Cell(2).seed + t.seed);
+			Assert.Equal(total, World.Cell(1).seed + World.Cell(2).seed + t.seed);
 		}
 		Assert.Equal(Tentacler.State.LINKED, t.state);
-		Assert.True(Cell(2).seed > total / 2);
+		Assert.True(World.Cell(2).seed > total / 2);
 	}
 }

@@ -37,6 +37,18 @@ public static class World {
 			Assert.True(Program.Run(line.Split(' ')), line);
 	}
 
+	/// <summary>
+	/// Steps frames until the condition holds, at most that many seconds of game time.
+	/// </summary>
+	public static bool Until(System.Func<bool> done, float seconds) {
+		for (float t = 0f; t < seconds && !done(); t += Frame) Host.Step(Frame);
+		return done();
+	}
+
+	public static CellBase Cell(int tID) {
+		return (CellBase)Program.Hole(tID.ToString());
+	}
+
 	public static T Tagged<T>(string tag) where T : Component {
 		GameObject obj = GameObject.FindGameObjectWithTag(tag);
 		return obj == null ? null : obj.GetComponent<T>();
