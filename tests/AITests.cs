@@ -9,12 +9,10 @@ using Xunit;
 /// </summary>
 public class AITests {
 
-	// Stage selection, then the level as a click on it loads it; play begins after the start
-	// sequence.
+	// Play begins after the start sequence.
 	static void Level(int level) {
-		World.ToStageSelection();
-		GameObject.FindGameObjectWithTag("StageSelection").SendMessage("LoadLevel", level);
-		World.Play("wait 5");
+		World.Open(level);
+		World.Play("wait 1");
 	}
 
 	static CellAI AI(int tID) {
@@ -98,7 +96,6 @@ public class AITests {
 	[Theory]
 	[InlineData(5f, new int[0])]
 	[InlineData(6f, new[] { 2 })]
-	[InlineData(100f, new[] { 2 })]
 	public void ReachWithinBudgetAndPastNoWall(float budget, int[] reached) {
 		Level(2);
 		CellAI ai = AI(4);

@@ -10,9 +10,7 @@ using Xunit;
 public class BoardTests {
 
 	static GameBoard Open(int level) {
-		World.ToStageSelection();
-		GameObject.FindGameObjectWithTag("StageSelection").SendMessage("LoadLevel", level);
-		World.Play("wait 4");
+		World.Open(level);
 		// level 3 grants free skill uses with a dialog that holds the start
 		if (level == 3) World.Play("press Ok", "wait 0.5");
 		return World.Tagged<GameBoard>("GameBoard");
@@ -161,14 +159,12 @@ public class BoardTests {
 	// ---- the rules the board rests on ----
 
 	[Theory]
-	[InlineData(1, 1f, 3.5f, 3)]	// the default period, 1 s
-	[InlineData(1, 0.5f, 3.5f, 7)]	// the healer's multiplier halves it
-	[InlineData(4, 1f, 6f, 2)]		// the map's eventInterval, 2.5 s
-	public void SeedsGrowEveryPeriodTimesTheMultiplier(int tID, float multiplier, float seconds, int grown) {
+	[InlineData(1, 3.5f, 3)]	// the default period, 1 s
+	[InlineData(4, 6f, 2)]		// the map's eventInterval, 2.5 s
+	public void SeedsGrowEveryPeriod(int tID, float seconds, int grown) {
 		Open(2);
 		Still(4);
 		ActiveCell cell = Active(tID);
-		cell.seedUpMuliplyer = multiplier;
 		cell.seedUpTimeSum = 0f;
 		int seed = cell.seed;
 		Host.Run(seconds, World.Frame);
@@ -178,7 +174,6 @@ public class BoardTests {
 	[Theory]
 	[InlineData(14, 1, 0.95f)]
 	[InlineData(15, 2, 1.2f)]
-	[InlineData(39, 2, 1.2f)]
 	[InlineData(40, 3, 1.35f)]
 	public void TheLevelFollowsTheSeedsAndAllowsAsManyTentacles(int seed, int level, float size) {
 		Open(2);

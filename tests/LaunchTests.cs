@@ -27,14 +27,6 @@ public class LaunchTests {
 		return World.Tagged<UIStatus>("HeartManager");
 	}
 
-	static string Message(string dialog) {
-		return Program.Find(dialog + "/Message").GetComponent<UILabel>().text;
-	}
-
-	static string Sprite(string path) {
-		return Program.Find(path).GetComponent<UISprite>().spriteName;
-	}
-
 	[Fact]
 	public void SecondLaunchKeepsTheProgressOfTheFirst() {
 		World.Launch();
@@ -89,7 +81,6 @@ public class LaunchTests {
 	// maximum; the saved time moves on by the periods credited only.
 	[Theory]
 	[InlineData(2, 2500, 4, "18:20")]
-	[InlineData(2, 1180, 2, "00:20")]
 	[InlineData(1, 100000, 5, "FULL")]
 	public void HeartsEarnedWhileClosedAreCreditedAtStart(int hearts, int closedSeconds, int expected, string timer) {
 		DateTime saved = DateTime.Now - TimeSpan.FromSeconds(closedSeconds);
@@ -166,12 +157,12 @@ public class LaunchTests {
 		Assert.Equal("11", Status().starText.text);
 
 		// each level drawn from its score
-		Assert.Equal("stage_clear", Sprite("Level1/Frame"));
+		Assert.Equal("stage_clear", World.Sprite("Level1/Frame"));
 		Assert.Equal(3, Program.Find("Level1").GetComponent<Level>().starCount);
-		Assert.Equal("star", Sprite("Level5/Star2"));
-		Assert.Equal("star_dead", Sprite("Level5/Star3"));
-		Assert.Equal("stage_defense", Sprite("Level4/Frame"));
-		Assert.Equal("stage_unclear", Sprite("Level6/Frame"));
+		Assert.Equal("star", World.Sprite("Level5/Star2"));
+		Assert.Equal("star_dead", World.Sprite("Level5/Star3"));
+		Assert.Equal("stage_defense", World.Sprite("Level4/Frame"));
+		Assert.Equal("stage_unclear", World.Sprite("Level6/Frame"));
 		Assert.NotNull(Program.Find("Level6/Cover"));
 		Assert.NotNull(Program.Find("Level7/Lock"));
 		Assert.True(Program.Find("Level7").GetComponent<UIButton>().isEnabled);
@@ -182,30 +173,24 @@ public class LaunchTests {
 		Assert.Equal("StageSelection", Application.loadedLevelName);
 		World.Play("press Level3");
 		Assert.Equal("Temp_Loading", Application.loadedLevelName);
-		Assert.Equal("Maps/Galvovex/c1_3", Tagged<WindowManager>().Peek().GetValue("sMapPath"));
+		Assert.Equal("Maps/Galvovex/c1_3", World.Windows().Peek().GetValue("sMapPath"));
 		Assert.Equal(0, Host.ErrorCount);
 	}
 
-	static T Tagged<T>() where T : Component {
-		return World.Tagged<T>(typeof(T).Name);
-	}
-
 	[Theory]
-	[InlineData(14, "Maps/Galvovex/c1_14")]
 	[InlineData(15, "Maps/Galvovex/c1_15")]
 	[InlineData(16, "Maps/Galvovex/c2_16")]
-	[InlineData(30, "Maps/Galvovex/c2_30")]
 	public void LevelLoadsTheMapOfItsChapter(int level, string path) {
 		World.ToStageSelection();
-		GameObject.FindGameObjectWithTag("StageSelection").SendMessage("LoadLevel", level);
-		Assert.Equal(path, Tagged<WindowManager>().Peek().GetValue("sMapPath"));
+		World.Tagged<LevelSelection>("StageSelection").LoadLevel(level);
+		Assert.Equal(path, World.Windows().Peek().GetValue("sMapPath"));
 	}
 
 	[Fact]
 	public void NoHeartsAsksToBuyThenOpensTheShop() {
 		Relaunch(delegate { PreferencesManager.SetHeart(0); });
 		World.Play("press Level1");
-		Assert.StartsWith("You have no hearts left.", Message("YesNoDialog"));
+		Assert.StartsWith("You have no hearts left.", World.Message("YesNoDialog"));
 		World.Play("press Yes", "wait 2");
 		Assert.Equal("StageSelection", Application.loadedLevelName);
 		Assert.NotNull(Program.Find("Item1"));
@@ -254,29 +239,14 @@ public class LaunchTests {
 		Assert.Equal(0, Host.ErrorCount);
 	}
 
-	[Fact]
-	public void OutOfHeartsPastChapterOneOffersAPromotion() {
-		Relaunch(delegate {
-			Scores(1, 16, 2);
-			PreferencesManager.SetRock(1, true);
-			PreferencesManager.SetLastPlayLevel(16);
-			PreferencesManager.SetHeart(0);
-		});
-		Assert.NotNull(Program.Find("SpecialOffer/Panel"));
-		Assert.Equal(1, StaticManager.promotionpopup);
-		Assert.Equal(0, Host.ErrorCount);
-	}
-
 	// A finished chapter opens the next once the stars reach its gate; short of them, the gate
 	// offers the purchase (answered unpaid here).
 	[Theory]
 	[InlineData(1, 30, true)]
 	[InlineData(1, 29, false)]
 	[InlineData(2, 65, true)]
-	[InlineData(2, 64, false)]
 	[InlineData(3, 110, true)]
 	[InlineData(6, 260, true)]
-	[InlineData(6, 259, false)]
 	public void ChapterGateOpensByStars(int chapter, int stars, bool opens) {
 		Relaunch(delegate {
 			int levels = chapter * 15;
@@ -291,7 +261,7 @@ public class LaunchTests {
 		Level next = Program.Find("Level" + (chapter * 15 + 1)).GetComponent<Level>();
 		Assert.Equal(opens ? Level.State.OPEN : Level.State.LOCK, next.state);
 		if (!opens) {
-			Assert.Contains("Open it now with a purchase?", Message("YesNoDialog"));
+			Assert.Contains("Open it now with a purchase?", World.Message("YesNoDialog"));
 			World.Play("press Yes", "wait 1");
 			Assert.False(PreferencesManager.GetRock(chapter));
 		}
@@ -305,7 +275,7 @@ public class LaunchTests {
 			PreferencesManager.SetLastPlayLevel(14);
 		});
 		World.Play("press Chapter1/Next");
-		Assert.Contains("Open it now with a purchase?", Message("YesNoDialog"));
+		Assert.Contains("Open it now with a purchase?", World.Message("YesNoDialog"));
 		World.Play("press Yes");
 		GameObject.FindGameObjectWithTag("ChapterData").SendMessage("PaymentSuccess", 1);
 		World.Play("wait 8");

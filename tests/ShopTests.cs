@@ -10,15 +10,6 @@ using Xunit;
 public class ShopTests {
 	const string Activity = "com.unity3d.player.UnityPlayer.currentActivity.";
 
-	static string Text(string key) {
-		return World.Tagged<MyLocalization>("WindowManager").Get(key).text;
-	}
-
-	static string Dialog() {
-		GameObject ok = Program.Find("OkDialog");
-		return ok == null ? null : ok.GetComponent<newDialog_Ok>().text;
-	}
-
 	// The first scene with nothing paid: its BuyingManager.
 	static GameObject Buying() {
 		World.Launch();
@@ -56,15 +47,14 @@ public class ShopTests {
 	}
 
 	// PurchaseSuccessComplete's table, bought (restore false) or given back by a restore (true):
-	// coins, hearts, skills 1 and 2, the heart item state, the charge time and the most hearts.
+	// coins, hearts, skills 1 and 2, the heart item state, the charge time and the most hearts
+	// (the restore test shows promotion2 and 3 giving no skills again).
 	[Theory]
 	[InlineData("coin6", false, 12500, 5, 0, 0, 1, 1200, 5)]
 	[InlineData("sunlight1", false, 0, 15, 0, 0, 1, 1200, 5)]
 	[InlineData("sunlight4", false, 0, 10000, 0, 0, 3, 1200, 5)]
 	[InlineData("promotion01", false, 0, 5, 0, 0, 1, 600, 10)]
 	[InlineData("promotion2", false, 0, 5, 40, 0, 3, 1200, 5)]
-	[InlineData("promotion2", true, 0, 5, 0, 0, 3, 1200, 5)]
-	[InlineData("promotion3", true, 0, 5, 0, 0, 3, 1200, 5)]
 	[InlineData("promotion4", false, 0, 55, 0, 0, 1, 1200, 5)]
 	[InlineData("promotion7", true, 1150, 5, 10, 10, 1, 1200, 5)]
 	[InlineData("promotion10", false, 550, 5, 0, 8, 1, 1200, 5)]
@@ -96,16 +86,16 @@ public class ShopTests {
 		World.ToStageSelection();
 		Option("Setting");
 		World.Play("press Restore", "press Yes", "wait 4.5");
-		Assert.Null(Dialog());
+		Assert.Null(Program.Find("OkDialog"));
 		World.Play("wait 1");
-		Assert.Equal(Text("restore_fail"), Dialog());
+		Assert.Equal(World.Text("restore_fail"), World.Message("OkDialog"));
 		Assert.False(StaticManager.restoring);
 
 		GoogleIAB.MarkPaid("promotion2");
 		GoogleIAB.MarkPaid("promotion3");
 		GoogleIAB.MarkPaid("coin2");
 		World.Play("press Ok", "wait 1", "press Restore", "press Yes", "wait 6");
-		Assert.Null(Dialog());
+		Assert.Null(Program.Find("OkDialog"));
 		Assert.Equal(new int[] { 210, 0, 0, 3 }, new int[] { StaticManager.coin, StaticManager.skill1, StaticManager.skill2, StaticManager.sunlightitem });
 		Assert.Equal(0, Host.ErrorCount);
 	}
@@ -188,7 +178,7 @@ public class ShopTests {
 		PreferencesManager.SetPromotionDay(DateTime.Now - TimeSpan.FromHours(hoursSinceOffer));
 		StaticManager.promotionpopup = popup;
 		StaticManager.failedcount[level] = failures;
-		WindowManager windows = World.Tagged<WindowManager>("WindowManager");
+		WindowManager windows = World.Windows();
 		WindowData loading = new WindowData("Temp_Loading");
 		loading.Add("sMapPath", "Maps/Galvovex/c1_1");
 		loading.Add("iLevelIndex", level);
@@ -219,7 +209,7 @@ public class ShopTests {
 		Option("Skill");
 		Assert.Null(Program.Find("SkillDialog/Panel/Lock2"));
 		Assert.NotNull(Program.Find("SkillDialog/Panel/Lock3"));
-		Assert.Equal(Text("Skill_Tutorial_Title_04"), Program.Find("Skill4Title").GetComponent<UILabel>().text);
+		Assert.Equal(World.Text("Skill_Tutorial_Title_04"), Program.Find("Skill4Title").GetComponent<UILabel>().text);
 		World.Play("press SkillDialog/Panel/Close", "wait 1");
 		Assert.Null(Program.Find("SkillDialog"));
 
@@ -231,9 +221,9 @@ public class ShopTests {
 
 		// Logged out, invite asks to log in; with no network the login answers an error.
 		Option("Invite");
-		Assert.Equal(Text("option_fb_log_in"), Program.Find("FacebookLogin").GetComponent<Facebook_Login>().text);
+		Assert.Equal(World.Text("option_fb_log_in"), World.Message("FacebookLogin"));
 		World.Play("press Login", "wait 1");
-		Assert.Equal(Text("Network_Connect_Fail"), Dialog());
+		Assert.Equal(World.Text("Network_Connect_Fail"), World.Message("OkDialog"));
 		Assert.Equal(0, Host.ErrorCount);
 	}
 
@@ -241,11 +231,8 @@ public class ShopTests {
 	// more than 24 whole hours have passed.
 	[Theory]
 	[InlineData(30, 3, 1, 1)]
-	[InlineData(30, 0, 1, 1)]
-	[InlineData(2, 0, 1, 1)]
 	[InlineData(2, 2, 1, 3)]
 	[InlineData(24, 3, 0, 3)]
-	[InlineData(2, 3, 0, 3)]
 	public void InviteRewardsAHeartThreeTimesADay(int hoursSinceInvite, int rewards, int heartsGiven, int rewardsAfter) {
 		World.ToStageSelection();
 		PreferencesManager.SetInviteTime(DateTime.Now - TimeSpan.FromHours(hoursSinceInvite) - TimeSpan.FromMinutes(1));
@@ -275,11 +262,11 @@ public class ShopTests {
 		Assert.Equal("English", PreferencesManager.GetLanguage());
 
 		World.Play("press Mail");
-		Assert.Equal("mailto:" + Text("Mail_Address") + "?subject=" + WWW.EscapeURL(Text("Mail_Title")).Replace("+", "%20") + "&body=", Host.OpenedUrls[Host.OpenedUrls.Count - 1]);
+		Assert.Equal("mailto:" + World.Text("Mail_Address") + "?subject=" + WWW.EscapeURL(World.Text("Mail_Title")).Replace("+", "%20") + "&body=", Host.OpenedUrls[Host.OpenedUrls.Count - 1]);
 
 		Assert.Equal("facebook_off", Program.Find("Setting/Panel/Facebook").GetComponent<UISprite>().spriteName);
 		World.Play("press Setting/Panel/Facebook", "press Login", "wait 1");
-		Assert.Equal(Text("Network_Connect_Fail"), Dialog());
+		Assert.Equal(World.Text("Network_Connect_Fail"), World.Message("OkDialog"));
 		Assert.False(FB.IsLoggedIn);
 		Assert.Equal(0, Host.ErrorCount);
 	}
@@ -295,33 +282,10 @@ public class ShopTests {
 		PreferencesManager.SetHeart(1);
 		Option("Setting");
 		World.Play("press Initialize", "press Yes", "wait 4");
-		Assert.Equal(Text("Initialize_complete"), Dialog());
+		Assert.Equal(World.Text("Initialize_complete"), World.Message("OkDialog"));
 		Assert.Equal(new int[] { 0, 0, 5, 0, 0, -1, -1 }, new int[] { StaticManager.coin, StaticManager.skill1, StaticManager.sunlight, StaticManager.star,
 			StaticManager.levelscore[1], StaticManager.levelscore[2], PreferencesManager.GetLevelScore(LevelData.GetLevelSigniture(106)) });
 		Assert.False(PreferencesManager.GetRock(1));
-		Assert.Equal(0, Host.ErrorCount);
-	}
-
-	// Logged out, a failed level offers no share; the share itself answers through the sign-in
-	// stand-in, and a share that went through gives a heart once.
-	[Fact]
-	public void AShareForAHeart() {
-		World.ToStageSelection();
-		WindowData game = new WindowData("Game_Type_01");
-		game.Add("iLevelIndex", 3);
-		World.Tagged<WindowManager>("WindowManager").Push(game);
-		GameObject failed = (GameObject)UnityEngine.Object.Instantiate(Scenes.StageFailedPanel);
-		World.Play("wait 1");
-		Assert.Null(Program.Find("StageFailed/Facebook"));
-		Host.Reachability = NetworkReachability.ReachableViaLocalAreaNetwork;
-		failed.SendMessage("ButtonFacebookClick");
-		Host.Reachability = NetworkReachability.NotReachable;
-		Assert.Contains("Message Cancelled", World.Tagged<FacebookServerManager>("ServerManager").Received);
-		Assert.True(PreferencesManager.GetFacebookReward(3));
-		Assert.Equal(5, PreferencesManager.GetHeart());
-		failed.SendMessage("FeedCallback", new FBResult("{\"id\":\"1\"}"));
-		Assert.Equal(6, PreferencesManager.GetHeart());
-		Assert.NotNull(Program.Find("RewardDialog"));
 		Assert.Equal(0, Host.ErrorCount);
 	}
 

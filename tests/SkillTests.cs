@@ -29,10 +29,6 @@ public class SkillTests {
 		return Program.Find("Skill" + index).GetComponent<GameItem>();
 	}
 
-	static CellBase Cell(string tID) {
-		return (CellBase)Program.Hole(tID);
-	}
-
 	static void Tap(Component target) {
 		Vector3 p = target.transform.position;
 		World.Play(string.Format(CultureInfo.InvariantCulture, "tap {0} {1}", p.x, p.y));
@@ -45,16 +41,16 @@ public class SkillTests {
 	}
 
 	[Theory]
-	[InlineData("4", 30, 20)]
-	[InlineData("5", 5, 1)]
-	public void LightningTakesSeedsButNeverTheLastAndChargesSkillOnesPrice(string tID, int before, int after) {
+	[InlineData(4, 30, 20)]
+	[InlineData(5, 5, 1)]
+	public void LightningTakesSeedsButNeverTheLastAndChargesSkillOnesPrice(int tID, int before, int after) {
 		ToLevel(46, 10);
 		ReadyUp(1);
-		Assert.Equal(before, Cell(tID).seed);
+		Assert.Equal(before, World.Cell(tID).seed);
 		World.Play("press Skill1");
 		Assert.Equal(States.LOCKON, Skill(1).state);
-		Tap(Cell(tID));
-		Assert.Equal(after, Cell(tID).seed);
+		Tap(World.Cell(tID));
+		Assert.Equal(after, World.Cell(tID).seed);
 		Assert.Equal(0, StaticManager.coin);
 		Assert.Equal(0, PreferencesManager.GetSunlight());
 		// the use spent the last coins: the cooldown after it is the greyed one
@@ -71,7 +67,7 @@ public class SkillTests {
 		ReadyUp(1);
 		Assert.Equal(10, StaticManager.skill1);
 		World.Play("press Skill1");
-		Tap(Cell("4"));
+		Tap(World.Cell(4));
 		Assert.Equal(States.USE, Skill(1).state);
 		Assert.Equal(9, PreferencesManager.GetItem(1));
 		Assert.Equal(0, StaticManager.coin);
@@ -88,9 +84,9 @@ public class SkillTests {
 		ReadyUp(2);
 		World.Play("press Skill2");
 		Assert.Equal(0, StaticManager.coin);
-		ActiveCell mine = (ActiveCell)Cell("1"), theirs = (ActiveCell)Cell("4");
+		ActiveCell mine = (ActiveCell)World.Cell(1), theirs = (ActiveCell)World.Cell(4);
 		Assert.Equal(0.5f, mine.seedUpMuliplyer);
-		Assert.Equal(0.5f, ((ActiveCell)Cell("2")).seedUpMuliplyer);
+		Assert.Equal(0.5f, ((ActiveCell)World.Cell(2)).seedUpMuliplyer);
 		Assert.Equal(1f, theirs.seedUpMuliplyer);
 		int seed = mine.seed;
 		World.Play("wait 4");
@@ -108,18 +104,18 @@ public class SkillTests {
 		ToLevel(46, 50);
 		GameBoard board = World.Tagged<GameBoard>("GameBoard");
 		GameObject wall = board.GetAllWalls()[0];
-		Assert.False(board.IsRechable(Cell("2"), Cell("3")));
+		Assert.False(board.IsRechable(World.Cell(2), World.Cell(3)));
 		World.Play("drag 2 3");
-		Assert.Equal(0, ((ActiveCell)Cell("2")).GetBusyTentaclerCount());
+		Assert.Equal(0, ((ActiveCell)World.Cell(2)).GetBusyTentaclerCount());
 		ReadyUp(3);
 		World.Play("press Skill3");
 		Tap(wall.transform);
 		Assert.Equal(0, StaticManager.coin);
 		World.Play("wait 1.5");
 		Assert.True(wall == null);
-		Assert.True(board.IsRechable(Cell("2"), Cell("3")));
+		Assert.True(board.IsRechable(World.Cell(2), World.Cell(3)));
 		World.Play("drag 2 3");
-		Assert.Same(Cell("3"), ((ActiveCell)Cell("2")).GetTentaclerTargetTo(Cell("3")).target);
+		Assert.Same(World.Cell(3), ((ActiveCell)World.Cell(2)).GetTentaclerTargetTo(World.Cell(3)).target);
 		Assert.Equal(0, Host.ErrorCount);
 	}
 
@@ -129,8 +125,8 @@ public class SkillTests {
 		ToLevel(46, 0);
 		ReadyUp(4);
 		World.Play("press Skill4");
-		Tap(Cell("4"));
-		Assert.Equal(CellBase.Tribe.GALVOVEX, Cell("4").tribe);
+		Tap(World.Cell(4));
+		Assert.Equal(CellBase.Tribe.GALVOVEX, World.Cell(4).tribe);
 		Assert.Equal(2, StaticManager.skill4);
 		// the last enemy falls: the level is won and every skill locks
 		World.Play("drag 1 5", "wait 5");
@@ -183,7 +179,7 @@ public class SkillTests {
 		Assert.Equal((1 << 24) | (1 << 27), ((MouseInputManager)Object.FindObjectOfType(typeof(MouseInputManager))).layer.value);
 		foreach (CellBase cell in World.Tagged<GameBoard>("GameBoard").GetAllCells())
 			Assert.False(cell.GetComponent<BuffManager>().isOnSelecBuff);
-		Tap(Cell("4"));
+		Tap(World.Cell(4));
 		Assert.Equal(States.READY, Skill(1).state);
 		Assert.Equal(10, StaticManager.skill1);
 		Assert.Equal(0, Host.ErrorCount);
@@ -194,10 +190,10 @@ public class SkillTests {
 		ToLevel(3, 0);
 		ReadyUp(1);
 		World.Play("press Skill1");
-		Assert.True(Cell("4").GetComponent<BuffManager>().isOnSelecBuff);
+		Assert.True(World.Cell(4).GetComponent<BuffManager>().isOnSelecBuff);
 		World.Play("press Pause", "wait 1", "press Resume", "wait 1");
 		Assert.Equal(States.READY, Skill(1).state);
-		Assert.False(Cell("4").GetComponent<BuffManager>().isOnSelecBuff);
+		Assert.False(World.Cell(4).GetComponent<BuffManager>().isOnSelecBuff);
 		Assert.Equal((1 << 24) | (1 << 27), ((MouseInputManager)Object.FindObjectOfType(typeof(MouseInputManager))).layer.value);
 		Assert.Equal(0, Host.ErrorCount);
 	}

@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 using Xunit;
 
@@ -7,10 +6,6 @@ using Xunit;
 /// own callbacks.
 /// </summary>
 public class WindowStackTests {
-
-	static WindowManager Windows() {
-		return World.Tagged<WindowManager>("WindowManager");
-	}
 
 	// GameBoard sends ShowFail when the player's last cell is gone.
 	static void Fail() {
@@ -22,56 +17,53 @@ public class WindowStackTests {
 	public void FailReplayLoadsTheSameLevelAndExitLeavesOnlyStageSelection() {
 		World.ToStageSelection();
 		World.Play("press Level1", "wait 1");
-		WindowData game = Windows().Peek();
+		WindowData game = World.Windows().Peek();
 		Assert.Equal("Game_Type_01", game.level);
 		Assert.IsType<LevelData>(game.GetValue("LevelData"));
 
 		Fail();
 		Assert.NotNull(Program.Find("StageFailed"));
-		WindowData loading = Windows().Peek();
+		WindowData loading = World.Windows().Peek();
 		Assert.Equal("Temp_Loading", loading.level);
 		Assert.Equal("Maps/Galvovex/c1_1", loading.GetValue("sMapPath"));
 
 		World.Play("press Replay", "wait 1");
 		Assert.Equal("Game_Type_01", Application.loadedLevelName);
-		Assert.Equal(1, Windows().Peek().GetValue("iLevelIndex"));
-		Assert.NotSame(game, Windows().Peek());
-		Windows().Pop();
-		Assert.Same(loading, Windows().Pop());
-		Assert.Equal("StageSelection", Windows().Peek().level);
-		Windows().Push(loading);
-		Windows().Push(game);
+		Assert.Equal(1, World.Windows().Peek().GetValue("iLevelIndex"));
+		Assert.NotSame(game, World.Windows().Peek());
+		World.Windows().Pop();
+		Assert.Same(loading, World.Windows().Pop());
+		Assert.Equal("StageSelection", World.Windows().Peek().level);
+		World.Windows().Push(loading);
+		World.Windows().Push(game);
 
 		Fail();
 		World.Play("press Exit", "wait 1");
 		Assert.Equal("StageSelection", Application.loadedLevelName);
-		Assert.Equal("StageSelection", Windows().Pop().level);
-		Assert.Null(Windows().Peek());
+		Assert.Equal("StageSelection", World.Windows().Pop().level);
+		Assert.Null(World.Windows().Peek());
 		Assert.Equal(0, Host.ErrorCount);
 	}
 
-	static void Answer(MonoBehaviour receiver, string callback, string json) {
-		FacebookDelegate answer = (FacebookDelegate)Delegate.CreateDelegate(typeof(FacebookDelegate), receiver, callback);
-		answer(new FBResult(json));
-		World.Play("wait 1");
-	}
-
+	// Logged out, a failed level offers no share button; the share itself answers "cancelled"
+	// through the sign-in stand-in, and an answer without it gives a heart.
 	[Fact]
-	public void ShareAnswerGivesAHeartUnlessCancelled() {
+	public void ShareGivesAHeartUnlessTheAnswerSaysCancelled() {
 		World.ToStageSelection();
 		World.Play("press Level1", "wait 1");
 		Fail();
-		StageFailedPanel panel = Program.Find("StageFailed").GetComponent<StageFailedPanel>();
+		Assert.Null(Program.Find("StageFailed/Facebook"));
+		GameObject panel = Program.Find("StageFailed");
 		int hearts = PreferencesManager.GetHeart();
-		FacebookServerManager server = World.Tagged<FacebookServerManager>("ServerManager");
-
-		Answer(panel, "FeedCallback", "{\"cancelled\":\"true\"}");
-		Assert.Contains("Message Cancelled", server.Received);
+		Host.Reachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+		panel.SendMessage("ButtonFacebookClick");
+		Host.Reachability = NetworkReachability.NotReachable;
+		Assert.Contains("Message Cancelled", World.Tagged<FacebookServerManager>("ServerManager").Received);
+		Assert.True(PreferencesManager.GetFacebookReward(1));
 		Assert.Equal(hearts, PreferencesManager.GetHeart());
 
-		Answer(panel, "FeedCallback", "{\"id\":\"10_20\"}");
+		panel.SendMessage("FeedCallback", new FBResult("{\"id\":\"10_20\"}"));
 		Assert.Equal(hearts + 1, PreferencesManager.GetHeart());
-		Assert.True(PreferencesManager.GetFacebookReward(1));
 		Assert.NotNull(Program.Find("RewardDialog"));
 		Assert.Equal(0, Host.ErrorCount);
 	}
@@ -79,20 +71,20 @@ public class WindowStackTests {
 	[Fact]
 	public void InviteAnswerWithRequestAndRecipientsGivesAHeartUnlessCancelled() {
 		World.ToStageSelection();
-		OptionPanel panel = World.Tagged<OptionPanel>("PopupMenu");
+		GameObject panel = GameObject.FindGameObjectWithTag("PopupMenu");
 		int hearts = PreferencesManager.GetHeart();
 
-		Answer(panel, "LogCallback", "{\"cancelled\":\"true\",\"request\":\"7\",\"to\":[\"1\"]}");
+		panel.SendMessage("LogCallback", new FBResult("{\"cancelled\":\"true\",\"request\":\"7\",\"to\":[\"1\"]}"));
 		Assert.Equal(hearts, PreferencesManager.GetHeart());
 		Assert.Equal(0, PreferencesManager.GetInviteReward());
 
-		Answer(panel, "LogCallback", "{\"request\":\"7\",\"to\":[\"100\",\"200\"]}");
+		panel.SendMessage("LogCallback", new FBResult("{\"request\":\"7\",\"to\":[\"100\",\"200\"]}"));
 		Assert.Equal(hearts + 1, PreferencesManager.GetHeart());
 		Assert.Equal(1, PreferencesManager.GetInviteReward());
 		Assert.NotNull(Program.Find("RewardDialog"));
 
 		// no request id: with no network the player is told so
-		Answer(panel, "LogCallback", "{}");
+		panel.SendMessage("LogCallback", new FBResult("{}"));
 		Assert.NotNull(Program.Find("OkDialog"));
 		Assert.Equal(hearts + 1, PreferencesManager.GetHeart());
 		Assert.Equal(0, Host.ErrorCount);

@@ -32,6 +32,15 @@ public static class World {
 		Play("wait 12", "press Back", "press Back", "press Back", "press Later", "wait 1");
 	}
 
+	/// <summary>
+	/// Stage selection, then the level as a click on it loads it, up to its start.
+	/// </summary>
+	public static void Open(int level) {
+		ToStageSelection();
+		Tagged<LevelSelection>("StageSelection").LoadLevel(level);
+		Play("wait 4");
+	}
+
 	public static void Play(params string[] commands) {
 		foreach (string line in commands)
 			Assert.True(Program.Run(line.Split(' ')), line);
@@ -47,6 +56,28 @@ public static class World {
 
 	public static CellBase Cell(int tID) {
 		return (CellBase)Program.Hole(tID.ToString());
+	}
+
+	public static WindowManager Windows() {
+		return Tagged<WindowManager>("WindowManager");
+	}
+
+	/// <summary>
+	/// The localized text of a key as a label shows it.
+	/// </summary>
+	public static string Text(string key) {
+		return Tagged<MyLocalization>("WindowManager").Get(key).text.Replace("\\n", "\n");
+	}
+
+	/// <summary>
+	/// The message label of a dialog.
+	/// </summary>
+	public static string Message(string dialog) {
+		return Program.Find(dialog + "/Message").GetComponent<UILabel>().text;
+	}
+
+	public static string Sprite(string path) {
+		return Program.Find(path).GetComponent<UISprite>().spriteName;
 	}
 
 	public static T Tagged<T>(string tag) where T : Component {
