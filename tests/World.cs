@@ -17,8 +17,9 @@ public static class World {
 		Host.PlayerPrefsPath = Path.Combine(Path.GetTempPath(), "galvovex-tests-" + System.Environment.ProcessId + ".playerprefs");
 		if (freshInstall) File.Delete(Host.PlayerPrefsPath);
 		Host.Reset();
-		// a product a test marked paid stays paid only in that test
+		// a paid product or a network that a test set stays in that test
 		Prime31.GoogleIAB.ClearPaid();
+		Host.Reachability = NetworkReachability.NotReachable;
 		Scenes.Register();
 		Host.LoadScene(Scenes.First);
 		Host.Step(Frame);
