@@ -20,30 +20,16 @@ namespace Prime31
 		{
 			this.productId = productId;
 		}
-
-		public override string ToString()
-		{
-			return "<GooglePurchase> productId: " + productId;
-		}
 	}
 
 	public class GoogleSkuInfo
 	{
-		public string productId;
 	}
 
 	public class GoogleIABManager
 	{
-		public static event Action billingSupportedEvent;
 		public static event Action<List<GooglePurchase>, List<GoogleSkuInfo>> queryInventorySucceededEvent;
 		public static event Action<GooglePurchase> purchaseSucceededEvent;
-		public static event Action<string> purchaseFailedEvent;
-
-		internal static void billingSupported()
-		{
-			if (billingSupportedEvent != null)
-				billingSupportedEvent();
-		}
 
 		internal static void queryInventorySucceeded(List<GooglePurchase> purchases, List<GoogleSkuInfo> skus)
 		{
@@ -56,29 +42,22 @@ namespace Prime31
 			if (purchaseSucceededEvent != null)
 				purchaseSucceededEvent(purchase);
 		}
-
-		internal static void purchaseFailed(string error)
-		{
-			if (purchaseFailedEvent != null)
-				purchaseFailedEvent(error);
-		}
 	}
 
 	public class GoogleIAB
 	{
 		static List<string> paid = new List<string>();
 
+		// Nothing to connect to: the store answers each call as it comes.
 		public static void init(string publicKey)
 		{
-			GoogleIABManager.billingSupported();
 		}
 
 		public static void purchaseProduct(string sku)
 		{
+			// an unpaid purchase fails; the game listens for no failure
 			if (paid.Contains(sku))
 				GoogleIABManager.purchaseSucceeded(new GooglePurchase(sku));
-			else
-				GoogleIABManager.purchaseFailed("Purchase of " + sku + " was not paid");
 		}
 
 		/// <summary>

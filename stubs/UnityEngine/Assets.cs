@@ -90,7 +90,6 @@ namespace UnityEngine {
 	public class AudioSource : Behaviour {
 		public AudioClip clip;
 		public float volume = 1f;
-		public bool mute;
 		public bool loop;
 		bool playing;
 

@@ -132,23 +132,9 @@ namespace UnityEngine {
 				if (type.IsInstanceOfType(c) && !c.destroyed) return c;
 			return null;
 		}
-		public Component GetComponent(string type) {
-			foreach (Component c in components)
-				if (c.GetType().Name == type && !c.destroyed) return c;
-			return null;
-		}
 		public T[] GetComponents<T>() { return (T[])ToArray(List(typeof(T), false, false), typeof(T)); }
-		public Component[] GetComponents(Type type) { return ToComponents(List(type, false, false), type); }
 
-		public T GetComponentInChildren<T>() { return (T)(object)GetComponentInChildren(typeof(T)); }
-		public Component GetComponentInChildren(Type type) {
-			List<Component> l = List(type, true, false);
-			return l.Count > 0 ? l[0] : null;
-		}
-		public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
-		public T[] GetComponentsInChildren<T>(bool includeInactive) { return (T[])ToArray(List(typeof(T), true, includeInactive), typeof(T)); }
-		public Component[] GetComponentsInChildren(Type type) { return GetComponentsInChildren(type, false); }
-		public Component[] GetComponentsInChildren(Type type, bool includeInactive) { return ToComponents(List(type, true, includeInactive), type); }
+		public T[] GetComponentsInChildren<T>() { return (T[])ToArray(List(typeof(T), true, false), typeof(T)); }
 
 		List<Component> List(Type type, bool children, bool includeInactive) {
 			List<Component> l = new List<Component>();
@@ -175,25 +161,15 @@ namespace UnityEngine {
 		public void SendMessage(string methodName, object value) { Runtime.SendMessage(this, methodName, value, SendMessageOptions.RequireReceiver); }
 		public void SendMessage(string methodName, SendMessageOptions options) { Runtime.SendMessage(this, methodName, null, options); }
 		public void SendMessage(string methodName, object value, SendMessageOptions options) { Runtime.SendMessage(this, methodName, value, options); }
-		public void BroadcastMessage(string methodName) { Runtime.BroadcastMessage(this, methodName, null, SendMessageOptions.RequireReceiver); }
 		public void BroadcastMessage(string methodName, object value) { Runtime.BroadcastMessage(this, methodName, value, SendMessageOptions.RequireReceiver); }
 		public void BroadcastMessage(string methodName, SendMessageOptions options) { Runtime.BroadcastMessage(this, methodName, null, options); }
 		public void BroadcastMessage(string methodName, object value, SendMessageOptions options) { Runtime.BroadcastMessage(this, methodName, value, options); }
 		public void SendMessageUpwards(string methodName) { Runtime.SendMessageUpwards(this, methodName, null, SendMessageOptions.RequireReceiver); }
-		public void SendMessageUpwards(string methodName, object value) { Runtime.SendMessageUpwards(this, methodName, value, SendMessageOptions.RequireReceiver); }
-		public void SendMessageUpwards(string methodName, SendMessageOptions options) { Runtime.SendMessageUpwards(this, methodName, null, options); }
-		public void SendMessageUpwards(string methodName, object value, SendMessageOptions options) { Runtime.SendMessageUpwards(this, methodName, value, options); }
 
 		public static GameObject FindGameObjectWithTag(string tag) {
 			foreach (GameObject go in Runtime.Scene())
 				if (go.tag == tag && go.activeInHierarchy) return go;
 			return null;
-		}
-		public static GameObject[] FindGameObjectsWithTag(string tag) {
-			List<GameObject> l = new List<GameObject>();
-			foreach (GameObject go in Runtime.Scene())
-				if (go.tag == tag && go.activeInHierarchy) l.Add(go);
-			return l.ToArray();
 		}
 
 		public Animation animation { get { return GetComponent<Animation>(); } }
@@ -216,28 +192,17 @@ namespace UnityEngine {
 
 		public T GetComponent<T>() { return go.GetComponent<T>(); }
 		public Component GetComponent(Type type) { return go.GetComponent(type); }
-		public Component GetComponent(string type) { return go.GetComponent(type); }
 		public T[] GetComponents<T>() { return go.GetComponents<T>(); }
-		public Component[] GetComponents(Type type) { return go.GetComponents(type); }
-		public T GetComponentInChildren<T>() { return go.GetComponentInChildren<T>(); }
-		public Component GetComponentInChildren(Type type) { return go.GetComponentInChildren(type); }
-		public T[] GetComponentsInChildren<T>() { return go.GetComponentsInChildren<T>(false); }
-		public T[] GetComponentsInChildren<T>(bool includeInactive) { return go.GetComponentsInChildren<T>(includeInactive); }
-		public Component[] GetComponentsInChildren(Type type) { return go.GetComponentsInChildren(type, false); }
-		public Component[] GetComponentsInChildren(Type type, bool includeInactive) { return go.GetComponentsInChildren(type, includeInactive); }
+		public T[] GetComponentsInChildren<T>() { return go.GetComponentsInChildren<T>(); }
 
 		public void SendMessage(string methodName) { go.SendMessage(methodName); }
 		public void SendMessage(string methodName, object value) { go.SendMessage(methodName, value); }
 		public void SendMessage(string methodName, SendMessageOptions options) { go.SendMessage(methodName, options); }
 		public void SendMessage(string methodName, object value, SendMessageOptions options) { go.SendMessage(methodName, value, options); }
-		public void BroadcastMessage(string methodName) { go.BroadcastMessage(methodName); }
 		public void BroadcastMessage(string methodName, object value) { go.BroadcastMessage(methodName, value); }
 		public void BroadcastMessage(string methodName, SendMessageOptions options) { go.BroadcastMessage(methodName, options); }
 		public void BroadcastMessage(string methodName, object value, SendMessageOptions options) { go.BroadcastMessage(methodName, value, options); }
 		public void SendMessageUpwards(string methodName) { go.SendMessageUpwards(methodName); }
-		public void SendMessageUpwards(string methodName, object value) { go.SendMessageUpwards(methodName, value); }
-		public void SendMessageUpwards(string methodName, SendMessageOptions options) { go.SendMessageUpwards(methodName, options); }
-		public void SendMessageUpwards(string methodName, object value, SendMessageOptions options) { go.SendMessageUpwards(methodName, value, options); }
 
 		public Animation animation { get { return go.animation; } }
 		public AudioSource audio { get { return go.audio; } }
@@ -267,25 +232,7 @@ namespace UnityEngine {
 	public class MonoBehaviour : Behaviour {
 		internal bool started;
 
-		public Coroutine StartCoroutine(IEnumerator routine) { return Runtime.StartCoroutine(this, routine, null); }
-		public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
-		public Coroutine StartCoroutine(string methodName, object value) {
-			object r;
-			Runtime.Deliver(this, methodName, value, false, out r);
-			IEnumerator e = r as IEnumerator;
-			if (e == null) {
-				Debug.LogError("Coroutine '" + methodName + "' couldn't be started!");
-				return null;
-			}
-			return Runtime.StartCoroutine(this, e, methodName);
-		}
-		public void StopCoroutine(string methodName) { Runtime.StopCoroutines(this, methodName); }
-		public void StopAllCoroutines() { Runtime.StopCoroutines(this, null); }
-
 		public void Invoke(string methodName, float time) { Runtime.AddInvoke(this, methodName, time); }
-		public void CancelInvoke() { Runtime.CancelInvoke(this, null); }
-		public void CancelInvoke(string methodName) { Runtime.CancelInvoke(this, methodName); }
-		public bool IsInvoking(string methodName) { return Runtime.IsInvoking(this, methodName); }
 	}
 
 	public class Transform : Component, IEnumerable {
@@ -298,7 +245,6 @@ namespace UnityEngine {
 		public Vector3 localPosition { get { return lp; } set { lp = value; } }
 		public Quaternion localRotation { get { return lr; } set { lr = Checked(value); } }
 		public Vector3 localScale { get { return ls; } set { ls = value; } }
-		public Vector3 localEulerAngles { get { return lr.eulerAngles; } set { lr = Quaternion.Euler(value); } }
 
 		public Vector3 position {
 			get { return (object)parentTr == null ? lp : parentTr.TransformPoint(lp); }
@@ -308,7 +254,6 @@ namespace UnityEngine {
 			get { return (object)parentTr == null ? lr : parentTr.rotation * lr; }
 			set { lr = (object)parentTr == null ? Checked(value) : Quaternion.Inverse(parentTr.rotation) * Checked(value); }
 		}
-		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
 		public Vector3 lossyScale {
 			get { return (object)parentTr == null ? ls : Vector3.Scale(parentTr.lossyScale, ls); }
 		}
@@ -355,8 +300,6 @@ namespace UnityEngine {
 				return t;
 			}
 		}
-		public int childCount { get { return children.Count; } }
-		public Transform GetChild(int index) { return children[index]; }
 
 		// A name or a path of names ("a/b").
 		public Transform Find(string name) {

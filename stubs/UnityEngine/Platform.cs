@@ -27,14 +27,9 @@ namespace UnityEngine {
 			if (!Host.Quiet) Console.WriteLine(message);
 		}
 		public static void Log(object message, Object context) { Log(message); }
-		public static void LogWarning(object message) {
-			if (!Host.Quiet) Console.WriteLine("Warning: " + message);
-		}
-		public static void LogWarning(object message, Object context) { LogWarning(message); }
 		public static void LogError(object message) {
 			string s = message == null ? "Null" : message.ToString();
 			Host.ErrorCount++;
-			Host.Errors.Add(s);
 			Console.Error.WriteLine("Error: " + s);
 		}
 		public static void LogError(object message, Object context) { LogError(message); }
@@ -62,7 +57,6 @@ namespace UnityEngine {
 				if (p.Length != 3) continue;
 				string key = Unescape(p[1]), v = Unescape(p[2]);
 				if (p[0] == "i") values[key] = int.Parse(v, CultureInfo.InvariantCulture);
-				else if (p[0] == "f") values[key] = float.Parse(v, CultureInfo.InvariantCulture);
 				else values[key] = v;
 			}
 		}
@@ -70,8 +64,8 @@ namespace UnityEngine {
 		public static void Save() {
 			StringBuilder sb = new StringBuilder();
 			foreach (KeyValuePair<string, object> p in Values) {
-				string kind = p.Value is int ? "i" : (p.Value is float ? "f" : "s");
-				string v = p.Value is float ? ((float)p.Value).ToString("R", CultureInfo.InvariantCulture) : Convert.ToString(p.Value, CultureInfo.InvariantCulture);
+				string kind = p.Value is int ? "i" : "s";
+				string v = Convert.ToString(p.Value, CultureInfo.InvariantCulture);
 				sb.Append(kind).Append('\t').Append(Escape(p.Key)).Append('\t').Append(Escape(v)).Append('\n');
 			}
 			File.WriteAllText(Host.PlayerPrefsPath, sb.ToString(), Encoding.UTF8);
@@ -97,22 +91,13 @@ namespace UnityEngine {
 			object v;
 			return Values.TryGetValue(key, out v) && v is int ? (int)v : defaultValue;
 		}
-		public static float GetFloat(string key) { return GetFloat(key, 0f); }
-		public static float GetFloat(string key, float defaultValue) {
-			object v;
-			return Values.TryGetValue(key, out v) && v is float ? (float)v : defaultValue;
-		}
 		public static string GetString(string key) { return GetString(key, ""); }
 		public static string GetString(string key, string defaultValue) {
 			object v;
 			return Values.TryGetValue(key, out v) && v is string ? (string)v : defaultValue;
 		}
 		public static void SetInt(string key, int value) { Values[key] = value; }
-		public static void SetFloat(string key, float value) { Values[key] = value; }
 		public static void SetString(string key, string value) { Values[key] = value ?? ""; }
-		public static bool HasKey(string key) { return Values.ContainsKey(key); }
-		public static void DeleteKey(string key) { Values.Remove(key); }
-		public static void DeleteAll() { Values.Clear(); }
 	}
 
 	public static class SystemInfo {
@@ -136,7 +121,6 @@ namespace UnityEngine {
 			if (typeof(T) == typeof(AndroidJavaObject)) return (T)(object)new AndroidJavaObject(className + "." + fieldName);
 			return default(T);
 		}
-		public void CallStatic(string methodName, params object[] args) { Record(methodName, args); }
 
 		internal void Record(string methodName, object[] args) {
 			string[] s = new string[args == null ? 0 : args.Length];

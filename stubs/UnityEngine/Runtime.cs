@@ -18,7 +18,6 @@ namespace UnityEngine {
 
 	public sealed class Coroutine : YieldInstruction {
 		internal MonoBehaviour owner;
-		internal string methodName;
 		internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
 		internal bool done;
 		internal int readyFrame;
@@ -47,11 +46,10 @@ namespace UnityEngine {
 	public static class Input {
 		internal struct PointerEvent { public int kind; public Vector3 pos; }
 		internal static readonly Queue<PointerEvent> events = new Queue<PointerEvent>();
-		internal static bool held, down, up;
+		internal static bool down, up;
 		internal static Vector3 position;
 
 		public static Vector3 mousePosition { get { return position; } }
-		public static bool GetMouseButton(int button) { return button == 0 && held; }
 		public static bool GetMouseButtonDown(int button) { return button == 0 && down; }
 		public static bool GetMouseButtonUp(int button) { return button == 0 && up; }
 
@@ -61,13 +59,13 @@ namespace UnityEngine {
 			if (events.Count == 0) return;
 			PointerEvent e = events.Dequeue();
 			position = e.pos;
-			if (e.kind == 1) { down = true; held = true; }
-			if (e.kind == 2) { up = true; held = false; }
+			if (e.kind == 1) down = true;
+			if (e.kind == 2) up = true;
 		}
 
 		internal static void Reset() {
 			events.Clear();
-			held = down = up = false;
+			down = up = false;
 			position = Vector3.zero;
 		}
 	}
@@ -317,7 +315,7 @@ namespace UnityEngine {
 				Debug.LogException(e.InnerException ?? e);
 				return null;
 			}
-			if (startCoroutine && result is IEnumerator) StartCoroutine(mb, (IEnumerator)result, name);
+			if (startCoroutine && result is IEnumerator) StartCoroutine(mb, (IEnumerator)result);
 			return result;
 		}
 
@@ -401,7 +399,7 @@ namespace UnityEngine {
 
 		// ---- coroutines ----
 
-		internal static Coroutine StartCoroutine(MonoBehaviour mb, IEnumerator routine, string name) {
+		internal static Coroutine StartCoroutine(MonoBehaviour mb, IEnumerator routine) {
 			if (routine == null) return null;
 			if (mb.destroyed || !mb.go.activeInHierarchy || !mb.go.inScene) {
 				Debug.LogError("Coroutine couldn't be started because the the game object '" + mb.go.name + "' is inactive!");
@@ -409,7 +407,6 @@ namespace UnityEngine {
 			}
 			Coroutine co = new Coroutine();
 			co.owner = mb;
-			co.methodName = name;
 			co.stack.Push(routine);
 			coroutines.Add(co);
 			Advance(co);
@@ -458,14 +455,10 @@ namespace UnityEngine {
 			coroutines.RemoveAll(delegate(Coroutine co) { return co.done; });
 		}
 
-		internal static void StopCoroutines(MonoBehaviour mb, string name) {
-			foreach (Coroutine co in coroutines)
-				if (ReferenceEquals(co.owner, mb) && (name == null || co.methodName == name)) co.done = true;
-		}
-
 		// Coroutines and invokes end with their object (destroyed, deactivated, made a prefab).
 		static void Stop(MonoBehaviour mb) {
-			StopCoroutines(mb, null);
+			foreach (Coroutine co in coroutines)
+				if (ReferenceEquals(co.owner, mb)) co.done = true;
 			invokes.RemoveAll(delegate(Invocation i) { return ReferenceEquals(i.owner, mb); });
 		}
 
@@ -479,16 +472,6 @@ namespace UnityEngine {
 			i.seq = ++sequence;
 			i.frame = frame;
 			invokes.Add(i);
-		}
-
-		internal static void CancelInvoke(MonoBehaviour mb, string name) {
-			invokes.RemoveAll(delegate(Invocation i) { return ReferenceEquals(i.owner, mb) && (name == null || i.name == name); });
-		}
-
-		internal static bool IsInvoking(MonoBehaviour mb, string name) {
-			foreach (Invocation i in invokes)
-				if (ReferenceEquals(i.owner, mb) && (name == null || i.name == name)) return true;
-			return false;
 		}
 
 		static void InvokePhase() {

@@ -15,7 +15,6 @@ namespace UnityEngine {
 
 	public static class Host {
 		public static int ErrorCount;
-		public static List<string> Errors = new List<string>();
 		public static List<string> OpenedUrls = new List<string>();
 		public static List<string> AndroidCalls = new List<string>();
 
@@ -36,7 +35,6 @@ namespace UnityEngine {
 			Input.Reset();
 			Random.seed = 0;
 			ErrorCount = 0;
-			Errors.Clear();
 			OpenedUrls.Clear();
 			AndroidCalls.Clear();
 			PlayerPrefs.Unload();
@@ -78,12 +76,6 @@ namespace UnityEngine {
 		}
 
 		public static void ApplicationPause(bool paused) { Runtime.SendToAll("OnApplicationPause", paused); }
-
-		// Marks go and its children as a prefab: out of the scene, no callbacks, kept across loads.
-		public static GameObject MakePrefab(GameObject go) {
-			Runtime.SetPrefab(go, true);
-			return go;
-		}
 
 		public static IEnumerable<GameObject> AllObjects {
 			get { return Runtime.Scene().FindAll(delegate(GameObject go) { return !go.destroyed; }); }
