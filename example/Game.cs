@@ -351,6 +351,7 @@ public static partial class Scenes {
 		GameStartTitle title = Add<GameStartTitle>(message.title);
 		title.parentObj = obj;
 		title.message = Add<UILabel>(message.title);
+		title.key = "game_start_title";
 		return obj;
 	}
 

@@ -123,12 +123,12 @@ public static class Program {
 			if (!obj.activeInHierarchy) continue;
 			if (obj.tag == "Popup_Component") popups.Add(Name(obj.transform));
 			UILabel label = obj.GetComponent<UILabel>();
-			if (label != null && label.text != "" && label.alpha > 0f) {
+			if (label != null && label.text != "" && label.finalAlpha > 0f) {
 				string text = label.text.Replace("\n", " / ");
 				labels.Append(" ").Append(obj.name).Append("=\"").Append(text.Length > 60 ? text.Substring(0, 57) + "..." : text).Append("\"");
 			}
 			UISprite sprite = obj.GetComponent<UISprite>();
-			if (sprite != null && !string.IsNullOrEmpty(sprite.spriteName) && sprite.alpha > 0f) {
+			if (sprite != null && !string.IsNullOrEmpty(sprite.spriteName) && sprite.finalAlpha > 0f) {
 				if (!count.ContainsKey(sprite.spriteName)) {
 					count[sprite.spriteName] = 0;
 					sprites.Add(sprite.spriteName);

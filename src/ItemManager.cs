@@ -180,6 +180,7 @@ public class ItemManager : MonoBehaviour {
 		else
 		{
 			PreferencesManager.SetSunlight(StaticManager.coin - price);
+			GameObject.FindGameObjectWithTag("HeartManager").SendMessage("GetStarsCoins");
 		}
 	}
 	

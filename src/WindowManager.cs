@@ -4,7 +4,7 @@ using System.Collections.Generic;
 /// <summary>
 /// Kept across scenes on the object tagged WindowManager (beside MyLocalization). Holds a stack of
 /// WindowData: the scene on screen reads its entry with Peek, and going back pops entries. Each load
-/// tells the status bar (UIStatus) which scene comes.
+/// tells the status bar (UIStatus) which scene comes, and fades out (CameraFade) to that scene.
 /// </summary>
 public class WindowManager : MonoBehaviour {
 	private List<WindowData> stack = new List<WindowData>();
@@ -50,6 +50,7 @@ public class WindowManager : MonoBehaviour {
 	public void LoadLevel(WindowData data) {
 		Push(data);
 		GameObject.FindGameObjectWithTag("UIStatus").SendMessage("HidePanel", data.level);
+		GameObject.FindGameObjectWithTag("Fade").SendMessage("FadeOut", data.level);
 		Application.LoadLevel(data.level);
 	}
 	
@@ -62,6 +63,7 @@ public class WindowManager : MonoBehaviour {
 		if(top == null || top.level != level)
 			stack.Add(new WindowData(level));
 		GameObject.FindGameObjectWithTag("UIStatus").SendMessage("HidePanel", level);
+		GameObject.FindGameObjectWithTag("Fade").SendMessage("FadeOut", level);
 		Application.LoadLevel(level);
 	}
 }

@@ -34,8 +34,11 @@ public class AITests {
 		Assert.IsType<AI_Super_01>(AI(4).ai);
 		Assert.Empty(Out(4));
 
+		// its next turn comes once the attack has begun
+		AI(4).timeRate = 100f;
 		World.Play("drag 2 4");
-		Assert.True(World.Until(delegate { return Out(4).Count > 0; }, 6f));
+		AI(4).timeRate = 1f;
+		Assert.True(World.Until(delegate { return Out(4).Count > 0; }, 2f));
 		Assert.Equal(2, Target(Out(4)[0]));
 		Assert.Equal(0, Host.ErrorCount);
 	}

@@ -187,6 +187,17 @@ public class LaunchTests {
 	}
 
 	[Fact]
+	public void LevelLoadShowsATipUntilTheScreenFadesIn() {
+		World.ToStageSelection();
+		World.Play("press Level1", "wait 0.2");
+		Assert.Equal(World.Text("tip_title"), Program.Find("Tip/TipTitle").GetComponent<UILabel>().text);
+		Assert.NotEqual("", Program.Find("Tip/TipText").GetComponent<UILabel>().text);
+		World.Play("wait 2");
+		Assert.Null(Program.Find("Tip"));
+		Assert.Equal(0f, Program.Find("Loading").GetComponent<UISprite>().finalAlpha);
+	}
+
+	[Fact]
 	public void NoHeartsAsksToBuyThenOpensTheShop() {
 		Relaunch(delegate { PreferencesManager.SetHeart(0); });
 		World.Play("press Level1");

@@ -53,6 +53,7 @@ public class SkillTests {
 		Assert.Equal(after, World.Cell(tID).seed);
 		Assert.Equal(0, StaticManager.coin);
 		Assert.Equal(0, PreferencesManager.GetSunlight());
+		Assert.Equal("0", Program.Find("CoinText").GetComponent<UILabel>().text);
 		// the use spent the last coins: the cooldown after it is the greyed one
 		World.Play("wait 1.5");
 		Assert.Equal(States.NO_MONEY_COOLING, Skill(1).state);

@@ -19,6 +19,19 @@ public class UIWidget : MonoBehaviour {
 	}
 
 	/// <summary>
+	/// The alpha it is drawn with: its own times that of the nearest widget above it.
+	/// </summary>
+	public float finalAlpha {
+		get {
+			for (Transform t = transform.parent; t != null; t = t.parent) {
+				UIWidget w = t.GetComponent<UIWidget>();
+				if (w != null) return alpha * w.finalAlpha;
+			}
+			return alpha;
+		}
+	}
+
+	/// <summary>
 	/// Snaps the widget to whole pixels, as NGUI's base widget does; the art that would give a
 	/// sprite its pixel size is not here.
 	/// </summary>
