@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The computer opponents on the shipped levels, driven by CellAI every timeRate seconds of play,
+/// The computer opponents on the levels, driven by CellAI every timeRate seconds of play,
 /// and the board queries and actions of CellAI that their rules rest on.
 /// </summary>
 public class AITests {

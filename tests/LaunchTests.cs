@@ -177,13 +177,16 @@ public class LaunchTests {
 		Assert.Equal(0, Host.ErrorCount);
 	}
 
-	[Theory]
-	[InlineData(15, "Maps/Galvovex/c1_15")]
-	[InlineData(16, "Maps/Galvovex/c2_16")]
-	public void LevelLoadsTheMapOfItsChapter(int level, string path) {
+	[Fact]
+	public void EveryStageLoadsItsMap() {
 		World.ToStageSelection();
-		World.Tagged<LevelSelection>("StageSelection").LoadLevel(level);
-		Assert.Equal(path, World.Windows().Peek().GetValue("sMapPath"));
+		for (int level = 1; level < StaticManager.maxlevel; level++) {
+			World.Tagged<LevelSelection>("StageSelection").LoadLevel(level);
+			WindowData loading = World.Windows().Pop();
+			WindowData game = new LevelData((string)loading.GetValue("sMapPath"), level).LoadLevel();
+			Assert.True(game != null, "level " + level);
+			Assert.Equal(level, game.GetValue("iLevelIndex"));
+		}
 	}
 
 	[Fact]

@@ -16,17 +16,6 @@ public class LevelFlowTests {
 		World.Play("wait 0.5");
 	}
 
-	// Only levels 1 to 4 ship a map: a higher level is played on one of theirs, as its loading
-	// window would hand it to the game.
-	static void OpenOnMap(int level, string map) {
-		WindowData loading = new WindowData("Temp_Loading");
-		loading.Add("sMapPath", "Maps/Galvovex/" + map);
-		loading.Add("iLevelIndex", level);
-		World.Windows().Push(loading);
-		World.Windows().LoadLevel(loading);
-		World.Play("wait 0.5");
-	}
-
 	// The messages GameBoard sends when the level is won or lost.
 	static void End(string message) {
 		GameObject.FindGameObjectWithTag("GameManager").SendMessage(message);
@@ -140,11 +129,11 @@ public class LevelFlowTests {
 	[Fact]
 	public void LevelTwentyFourOffersItsSkipForHundredCoinsAfterAFailure() {
 		World.ToStageSelection();
-		OpenOnMap(24, "c1_2");
+		Open(24);
 		World.Play("wait 4", "press Pause", "press Exit");
 		Assert.Null(Program.Find("YesNoDialog"));
 		World.Play("wait 2");
-		OpenOnMap(24, "c1_2");
+		Open(24);
 		World.Play("wait 4", "press Pause", "press Exit");
 		AssertSays("level24_skip");
 		World.Play("press Yes");
@@ -198,7 +187,7 @@ public class LevelFlowTests {
 		World.Play("press Exit", "wait 1");
 		Assert.Equal("StageSelection", Application.loadedLevelName);
 
-		OpenOnMap(30, "c1_2");
+		Open(30);
 		World.Play("wait 4");
 		End("ShowSuccess");
 		World.Play("press Exit", "wait 1");
@@ -286,7 +275,8 @@ public class LevelFlowTests {
 	[Fact]
 	public void LevelWithoutAMapGoesBackToStageSelection() {
 		World.ToStageSelection();
-		Open(5);
+		// every stage has its map: only one past the last has none
+		World.Tagged<LevelSelection>("StageSelection").LoadLevel(StaticManager.maxlevel);
 		World.Play("wait 1");
 		Assert.Equal("StageSelection", Application.loadedLevelName);
 		Assert.Equal("StageSelection", World.Windows().Pop().level);
