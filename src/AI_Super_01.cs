@@ -88,7 +88,7 @@ public class AI_Super_01 : IAIBase
                 {
                     foreach (Tentacler tc in MyAllAttack)
                     {
-                        if (ai.GetTentaclerState(MyAllAttack[0]) == Tentacler.State.LINKED && ai.GetTotalSeed(ai.GetTargetCell(tc)) > ai.GetSeed(ai.GetTargetCell(tc)) + 5 && ai.GetTentaclerDistance(tc) / ai.GetSeedDistance(thisCell) > 10)
+                        if (ai.GetTentaclerState(tc) == Tentacler.State.LINKED && ai.GetTotalSeed(ai.GetTargetCell(tc)) > ai.GetSeed(ai.GetTargetCell(tc)) + 5 && ai.GetTentaclerDistance(tc) / ai.GetSeedDistance(thisCell) > 10)
                         {
                             ai.CutDistance(tc, 1 * ai.GetSeedDistance(thisCell));
                         }
@@ -100,7 +100,7 @@ public class AI_Super_01 : IAIBase
                 {
                     foreach (Tentacler tc in MyNoOwnerSupply)
                     {
-                        if (ai.GetTentaclerState(MyNoOwnerSupply[0]) == Tentacler.State.LINKED && ai.GetTentaclerDistance(tc) / ai.GetSeedDistance(thisCell) > ai.GetSeed(ai.GetTargetCell(tc)) + 2)
+                        if (ai.GetTentaclerState(tc) == Tentacler.State.LINKED && ai.GetTentaclerDistance(tc) / ai.GetSeedDistance(thisCell) > ai.GetSeed(ai.GetTargetCell(tc)) + 2)
                         {
                             Debug.Log(ai.GetSeed(ai.GetTargetCell(tc)));
                             ai.CutDistance(tc, 1 * ai.GetSeedDistance(thisCell));
@@ -144,7 +144,7 @@ public class AI_Super_01 : IAIBase
                 {
                     foreach (Tentacler tc in MyAllAttack)
                     {
-                        if (ai.GetTentaclerState(MyAllAttack[0]) == Tentacler.State.LINKED && ai.GetTotalSeed(ai.GetTargetCell(tc)) > ai.GetSeed(ai.GetTargetCell(tc)) + 5 && ai.GetTentaclerDistance(tc) / ai.GetSeedDistance(thisCell) > 10)
+                        if (ai.GetTentaclerState(tc) == Tentacler.State.LINKED && ai.GetTotalSeed(ai.GetTargetCell(tc)) > ai.GetSeed(ai.GetTargetCell(tc)) + 5 && ai.GetTentaclerDistance(tc) / ai.GetSeedDistance(thisCell) > 10)
                         {
                             ai.CutDistance(tc, 1 * ai.GetSeedDistance(thisCell));
                         }
@@ -219,7 +219,7 @@ public class AI_Super_01 : IAIBase
                 {
                     foreach (Tentacler tc in MyAllAttack)
                     {
-                        if (ai.GetTentaclerState(MyAllAttack[0]) == Tentacler.State.LINKED && ai.GetSeed(ai.GetTargetCell(tc)) < ai.GetTentaclerDistance(tc) / ai.GetSeedDistance(thisCell) + 5)
+                        if (ai.GetTentaclerState(tc) == Tentacler.State.LINKED && ai.GetSeed(ai.GetTargetCell(tc)) < ai.GetTentaclerDistance(tc) / ai.GetSeedDistance(thisCell) + 5)
                         {
                             // Same trim as the calm branch: length minus (target seed + 2) seed
                             // lengths.
@@ -267,7 +267,7 @@ public class AI_Super_01 : IAIBase
                 {
                     foreach (Tentacler tc in MyAllAttack)
                     {
-                        if (ai.GetTentaclerState(MyAllAttack[0]) == Tentacler.State.LINKED && ai.GetSeed(ai.GetTargetCell(tc)) < ai.GetTentaclerDistance(tc) / ai.GetSeedDistance(thisCell) + 5)
+                        if (ai.GetTentaclerState(tc) == Tentacler.State.LINKED && ai.GetSeed(ai.GetTargetCell(tc)) < ai.GetTentaclerDistance(tc) / ai.GetSeedDistance(thisCell) + 5)
                         {
                             ai.CutDistance(tc, ai.GetTentaclerDistance(tc) - (ai.GetSeed(ai.GetTargetCell(tc)) + 2) * ai.GetSeedDistance(thisCell));
                         }

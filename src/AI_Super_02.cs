@@ -86,7 +86,7 @@ public class AI_Super_02 : IAIBase
                 {
                     foreach (Tentacler tc in MyNoOwnerSupply)
                     {
-                        if (ai.GetTentaclerState(MyNoOwnerSupply[0]) == Tentacler.State.LINKED)
+                        if (ai.GetTentaclerState(tc) == Tentacler.State.LINKED)
                         {
                             ai.CutDistance(tc, 1 * ai.GetSeedDistance(thisCell));
                         }
@@ -96,7 +96,7 @@ public class AI_Super_02 : IAIBase
                 {
                     foreach (Tentacler tc in MyAllAttack)
                     {
-                        if (ai.GetTentaclerState(MyAllAttack[0]) == Tentacler.State.LINKED)
+                        if (ai.GetTentaclerState(tc) == Tentacler.State.LINKED)
                         {
                             // An attack link is cut to 0.1 when it is longer than 10 seed lengths
                             // or the target's seed is below its length plus 2. For example, length
@@ -173,7 +173,7 @@ public class AI_Super_02 : IAIBase
                 {
                     foreach (Tentacler tc in MyNoOwnerSupply)
                     {
-                        if (ai.GetTentaclerState(MyNoOwnerSupply[0]) == Tentacler.State.LINKED)
+                        if (ai.GetTentaclerState(tc) == Tentacler.State.LINKED)
                         {
                             ai.CutDistance(tc, 1 * ai.GetSeedDistance(thisCell));
                         }
@@ -183,7 +183,7 @@ public class AI_Super_02 : IAIBase
                 {
                     foreach (Tentacler tc in MyAllAttack)
                     {
-                        if (ai.GetTentaclerState(MyAllAttack[0]) == Tentacler.State.LINKED)
+                        if (ai.GetTentaclerState(tc) == Tentacler.State.LINKED)
                         {
                             if (ai.GetTentaclerDistance(tc) / ai.GetSeedDistance(thisCell) > 10 || ai.GetSeed(ai.GetTargetCell(tc)) < (ai.GetTentaclerDistance(tc) / ai.GetSeedDistance(thisCell)) + 2)
                             {

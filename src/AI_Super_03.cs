@@ -73,9 +73,7 @@ public class AI_Super_03 : IAIBase {
 				// 과한 중립 회수
 				if(ai.GetSeed(thisCell) > 10 && neutrality_tentaclers_thich_from_me.Count > 0) {
 					foreach(var tentaclerTemp in neutrality_tentaclers_thich_from_me){
-						// The state check reads the first tentacle of the list on every pass, not
-						// the current one.
-						if(ai.GetTentaclerState(neutrality_tentaclers_thich_from_me[0]) == Tentacler.State.LINKED){
+						if(ai.GetTentaclerState(tentaclerTemp) == Tentacler.State.LINKED){
 							ai.CutDistance(tentaclerTemp, 1f * ai.GetSeedDistance(thisCell));
 						}
 					}
@@ -83,7 +81,7 @@ public class AI_Super_03 : IAIBase {
 				// 과한 공격 연장 회수
 				if(ai.GetSeed(thisCell) > 10 && attacker_tentaclers_thich_from_me.Count > 0) {
 					foreach(var attackerTemp in attacker_tentaclers_thich_from_me){
-						if(ai.GetTentaclerState(attacker_tentaclers_thich_from_me[0]) == Tentacler.State.LINKED){
+						if(ai.GetTentaclerState(attackerTemp) == Tentacler.State.LINKED){
 							// Trims an attack longer than 10 seed distances, or one whose target
 							// holds fewer seeds than its length in seed distances plus 2.
 							if( ai.GetTentaclerDistance(attackerTemp) / ai.GetSeedDistance(thisCell) > 10f || 
@@ -127,7 +125,7 @@ public class AI_Super_03 : IAIBase {
 				// 과한 중립 회수
 				if(ai.GetSeed(thisCell) > 10 && neutrality_tentaclers_thich_from_me.Count > 0) {
 					foreach(var tentaclerTemp in neutrality_tentaclers_thich_from_me){
-						if(ai.GetTentaclerState(neutrality_tentaclers_thich_from_me[0]) == Tentacler.State.LINKED){
+						if(ai.GetTentaclerState(tentaclerTemp) == Tentacler.State.LINKED){
 							ai.CutDistance(tentaclerTemp, 1f * ai.GetSeedDistance(thisCell));
 						}
 					}
@@ -135,7 +133,7 @@ public class AI_Super_03 : IAIBase {
 				// 과한 공격 연장 회수
 				if(ai.GetSeed(thisCell) > 10 && attacker_tentaclers_thich_from_me.Count > 0) {
 					foreach(var attackerTemp in attacker_tentaclers_thich_from_me){
-						if(ai.GetTentaclerState(attacker_tentaclers_thich_from_me[0]) == Tentacler.State.LINKED){
+						if(ai.GetTentaclerState(attackerTemp) == Tentacler.State.LINKED){
 							if( ai.GetTentaclerDistance(attackerTemp) / ai.GetSeedDistance(thisCell) > 10f || 
 							   ai.GetSeed(ai.GetTargetCell(attackerTemp)) < ai.GetTentaclerDistance(attackerTemp) / ai.GetSeedDistance(thisCell) + 2f) {
 								ai.CutDistance(attackerTemp, 0.1f);

@@ -66,7 +66,7 @@ public class AI_Tellator_02 : IAIBase
                 ai.SetReturn(AllTentaclers);
 
             }
-            else if (ai.GetSeed(thisCell) > 1 && ai.GetSeed(thisCell) <= 5)
+            else if (ai.GetSeed(thisCell) >= 1 && ai.GetSeed(thisCell) <= 5)
             {
 
 
@@ -128,10 +128,8 @@ public class AI_Tellator_02 : IAIBase
                 {
                     foreach (Tentacler tc in MyAllAttack)
                     {
-                        // The test reads the state of the first attack link but the distances of
-                        // each link. The target seed is compared with the link length in seed
-                        // units plus 5.
-                        if (ai.GetTentaclerState(MyAllAttack[0]) == Tentacler.State.LINKED && ai.GetSeed(ai.GetTargetCell(tc)) < ai.GetTentaclerDistance(tc) / ai.GetSeedDistance(thisCell) + 5)
+                        // The target seed is compared with the link length in seed units plus 5.
+                        if (ai.GetTentaclerState(tc) == Tentacler.State.LINKED && ai.GetSeed(ai.GetTargetCell(tc)) < ai.GetTentaclerDistance(tc) / ai.GetSeedDistance(thisCell) + 5)
                         {
                             // Worked example: length 40, seed distance 2, target seed 12. Since 12
                             // < 40 / 2 + 5 = 25, the cut is 40 - (12 + 2) * 2 = 12.
@@ -170,7 +168,7 @@ public class AI_Tellator_02 : IAIBase
 
             }
 
-            else if (ai.GetSeed(thisCell) > 1 && ai.GetSeed(thisCell) <= 5)
+            else if (ai.GetSeed(thisCell) >= 1 && ai.GetSeed(thisCell) <= 5)
             {
 
                 // Supply links and neutral links are both returned in the same call. Attack links
@@ -233,7 +231,7 @@ public class AI_Tellator_02 : IAIBase
                 {
                     foreach (Tentacler tc in MyAllAttack)
                     {
-                        if (ai.GetTentaclerState(MyAllAttack[0]) == Tentacler.State.LINKED && ai.GetSeed(ai.GetTargetCell(tc)) < ai.GetTentaclerDistance(tc) / ai.GetSeedDistance(thisCell) + 5)
+                        if (ai.GetTentaclerState(tc) == Tentacler.State.LINKED && ai.GetSeed(ai.GetTargetCell(tc)) < ai.GetTentaclerDistance(tc) / ai.GetSeedDistance(thisCell) + 5)
                         {
                             ai.CutDistance(tc, ai.GetTentaclerDistance(tc) - (ai.GetSeed(ai.GetTargetCell(tc)) + 2) * ai.GetSeedDistance(thisCell));
                         }

@@ -94,6 +94,34 @@ public class AITests {
 		Assert.Equal(0, Host.ErrorCount);
 	}
 
+	// Level 5: cell 4 at (-3.5, -1); neutral cell 3 is 2.83 away, neutral cell 2 4.47 away. Each
+	// rule trims a linked tentacle to a neutral cell, and leaves one still growing.
+	[Theory]
+	[InlineData(typeof(AI_Super_01))]
+	[InlineData(typeof(AI_Super_02))]
+	[InlineData(typeof(AI_Super_03))]
+	public void StrongCellTrimsItsLinkedTentacleToANeutralCellNotTheGrowingOne(Type rules) {
+		Level(5);
+		CellAI ai = AI(4);
+		ai.ai = (IAIBase)Activator.CreateInstance(rules);
+		ai.timeRate = 1000f;
+		World.Cell(4).seed = 50;
+		Host.Step(World.Frame);
+		ai.SetTarget(World.Cell(4), World.Cell(2));
+		ai.SetTarget(World.Cell(4), World.Cell(3));
+		Tentacler growing = ai.GetTentacler(World.Cell(4), World.Cell(2));
+		Tentacler linked = ai.GetTentacler(World.Cell(4), World.Cell(3));
+		Assert.True(World.Until(delegate { return linked.state == Tentacler.State.LINKED; }, 3f));
+		Assert.Equal(Tentacler.State.LINKING, growing.state);
+
+		// the first tentacle in its list is the growing one
+		ai.timeRate = 0f;
+		Host.Step(World.Frame);
+		Assert.Equal(Tentacler.State.SPREADING, linked.state);
+		Assert.Equal(Tentacler.State.LINKING, growing.state);
+		Assert.Equal(0, Host.ErrorCount);
+	}
+
 	// Level 2: cell 4 at (3.5, 0.5); neutral cell 2 is 5.59 away, neutral cell 3 4.74 away behind
 	// the wall.
 	[Theory]
