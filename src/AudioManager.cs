@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections.Generic;
 
 public class AudioManager : MonoBehaviour {
 
@@ -20,22 +21,33 @@ public class AudioManager : MonoBehaviour {
 		PreferencesManager.SetSoundEffect(onEffect);
 		PauseEffect(!onEffect);
 	}
+	// the sources that PauseEffect paused, the only ones it plays again
+	List<AudioSource> pausedAudios=new List<AudioSource>();
 	void PauseEffect(bool isPause)
 	{
 		AudioSource[] audios=(AudioSource[])FindObjectsOfType (typeof(AudioSource));;
 		foreach(AudioSource audio in audios)
 		{
-			if(audio.gameObject!=gameObject)
+			// the music is BGMManager's to pause and play
+			if(audio.gameObject!=gameObject&&audio.GetComponent<BGMManager>()==null)
 			{
 				if(isPause)
 				{
-					audio.Pause();
+					if(audio.isPlaying)
+					{
+						audio.Pause();
+						pausedAudios.Add(audio);
+					}
 				}
-				else
+				else if(pausedAudios.Contains(audio))
 				{
 					audio.Play();
 				}
 			}
+		}
+		if(!isPause)
+		{
+			pausedAudios.Clear();
 		}
 	}
 	public void StopAudio()

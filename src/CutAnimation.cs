@@ -55,6 +55,7 @@ public class CutAnimation : PausibleBehaviour {
 	void jyOnMouseDown(Vector3 pos) {
 		isMouseDown = true;
 		mouseDragLine.pos1 = pos;
+		mouseDragLine.pos2 = pos;
 		showCutStartAni();
 	}
 	

@@ -17,6 +17,9 @@ public class DestroyCount : MonoBehaviour
 	
 	void OnApplicationPause(bool isPause)
 	{
-		Dest();
+		if(isPause)
+		{
+			Dest();
+		}
 	}
 }

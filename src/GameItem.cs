@@ -450,7 +450,7 @@ public class GameItem : StateBehaviour<States> {
     /// <summary>
     /// Click entry. A READY button that can pay either fires (ONE_CLICK) or arms (DOUBLE_CLICK). A
     /// second click on an armed button disarms it. Any other click rechecks funds and can move the
-    /// button back to READY, but never during COOLING.
+    /// button back to READY, but never during INIT, COOLING or USE.
     /// </summary>
     private void OnClickItem(object sender)
     {
@@ -485,7 +485,7 @@ public class GameItem : StateBehaviour<States> {
                 CheckPriceReward();
                 if (a >= this.price || reward > 0)
                 {
-                    if (state != States.COOLING)
+                    if (state != States.COOLING && state != States.USE && state != States.INIT)
                     {
                         NextState(States.READY);
                     }

@@ -65,7 +65,7 @@ public class Level : MonoBehaviour {
 
         if (photo1 == null) {
             photo1 = photoframe1.transform.FindChild("photo").gameObject;
-            photo1.transform.rotation = new Quaternion(0, 0, 0, 0);
+            photo1.transform.rotation = Quaternion.identity;
 	        fbphoto1 = photo1.GetComponent<UITexture>();
         }
         photoframe1.SetActive(false);
@@ -77,7 +77,7 @@ public class Level : MonoBehaviour {
 
         if (photo2 == null) {
             photo2 = photoframe2.transform.FindChild("photo").gameObject;
-            photo2.transform.rotation = new Quaternion(0, 0, 0, 0);
+            photo2.transform.rotation = Quaternion.identity;
 	        fbphoto2 = photo2.GetComponent<UITexture>();
         }
 
@@ -88,7 +88,7 @@ public class Level : MonoBehaviour {
         }
         if (photo3 == null) {
             photo3 = photoframe3.transform.FindChild("photo").gameObject;
-            photo3.transform.rotation = new Quaternion(0, 0, 0, 0);
+            photo3.transform.rotation = Quaternion.identity;
 	        fbphoto3 = photo3.GetComponent<UITexture>();
         }
 		photoframe3.SetActive(false);

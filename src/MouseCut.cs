@@ -51,6 +51,7 @@ public class MouseCut : PausibleBehaviour {
 			var ang = rad * (180 / Mathf.PI);
 			transform.rotation = Quaternion.Euler(0f, 0f, ang);
 			ani.transform.position = mousePos;
+			renderer.enabled = true;
 			if(ani.Paused){
 				ani.Play();
 			}

@@ -22,9 +22,7 @@ public class MouseInputManager : MonoBehaviour {
 	
 	void SetTouchLayerLinkable() {
 		SetTouchLayerDefault();
-		// Adds bit 27 again; since it is already set, the sum carries into bit 28 rather than
-		// leaving 27 on.
-		layer.value += 1 << 27;
+		layer.value += 1 << 28;
 	}
 	
 	void SetTouchLayerWall() {

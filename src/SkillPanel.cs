@@ -72,6 +72,8 @@ public class SkillPanel : MonoBehaviour {
 	void Endeffect() {
 		if(skilleffect!=null) {
 			Destroy(skilleffect);
+			oneffect = false;
+			time = 0;
 		}
 	}
 	
@@ -83,6 +85,8 @@ public class SkillPanel : MonoBehaviour {
 		if(Skill4.GetComponent<GameItem>().state != States.LOCK ) Skill4.GetComponent<GameItem>().SetState(States.LOCK,null);
 		if(skilleffect!=null) {
 			Destroy(skilleffect);
+			oneffect = false;
+			time = 0;
 		}
 	}
 }

@@ -77,8 +77,18 @@ public class BoardTests {
 		World.Play("wait 0.5");
 		Freeze(1, 2);
 		Tentacler t = Out(1, 2);
-		// across the middle of 1 (-3.5, -1) -> 2 (-2, 1.5)
-		World.Play("swipe -2.2 -0.1 -3.3 0.6");
+		// across the middle of 1 (-3.5, -1) -> 2 (-2, 1.5); the trail shows while the pointer moves
+		Renderer trail = Program.Find("MouseCut").GetComponent<Renderer>();
+		Vector3 from = Camera.main.WorldToScreenPoint(new Vector3(-2.2f, -0.1f, 0f)), to = Camera.main.WorldToScreenPoint(new Vector3(-3.3f, 0.6f, 0f));
+		Host.PointerDown(from);
+		Host.PointerMove(to);
+		Host.Step(World.Frame);
+		Assert.False(trail.enabled);
+		Host.Step(World.Frame);
+		Assert.True(trail.enabled);
+		Host.PointerUp(to);
+		World.Play("wait 0.2");
+		Assert.False(trail.enabled);
 		Assert.Equal(Tentacler.State.SPREADING, t.state);
 		int source = World.Cell(1).seed, target = World.Cell(2).seed;
 		int back = t.tentaclers[0].coreList.Count, front = t.tentaclers[1].coreList.Count;

@@ -108,11 +108,15 @@ public class LevelFlowTests {
 		World.Play("wait 1");
 		Assert.Equal(time, Clock().time);
 		Assert.True(Program.Find("PausePanel").GetComponent<PausePanel>().PanelOpen);
+		// the cut's sound source holds a clip but is not playing
+		AudioSource idle = ((CutAnimation)Object.FindObjectOfType(typeof(CutAnimation))).audio;
+		idle.clip = new AudioClip();
 		World.Play("press Sound");
 		Assert.Equal("setting-play_sound-off", World.Sprite("PanelBack/Sound"));
 		Assert.False(PreferencesManager.GetBackgroundMusic());
 		World.Play("press Sound", "press Resume", "wait 1");
 		Assert.True(PreferencesManager.GetBackgroundMusic());
+		Assert.False(idle.isPlaying);
 		Assert.True(Clock().time > time);
 
 		World.Play("press Pause", "press Replay", "wait 2");

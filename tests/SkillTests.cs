@@ -81,10 +81,15 @@ public class SkillTests {
 
 	[Fact]
 	public void TheHealerSpeedsThePlayersCellsForItsDurationThenStops() {
-		ToLevel(46, 35);
+		ToLevel(46, 70);
 		ReadyUp(2);
 		World.Play("press Skill2");
-		Assert.Equal(0, StaticManager.coin);
+		Assert.Equal(35, StaticManager.coin);
+		// a second tap while the use plays, with coins for another, skips no cooldown
+		World.Play("press Skill2");
+		Assert.Equal(States.USE, Skill(2).state);
+		World.Play("wait 1.5");
+		Assert.Equal(States.COOLING, Skill(2).state);
 		ActiveCell mine = (ActiveCell)World.Cell(1), theirs = (ActiveCell)World.Cell(4);
 		Assert.Equal(0.5f, mine.seedUpMuliplyer);
 		Assert.Equal(0.5f, ((ActiveCell)World.Cell(2)).seedUpMuliplyer);
@@ -183,6 +188,19 @@ public class SkillTests {
 		Tap(World.Cell(4));
 		Assert.Equal(States.READY, Skill(1).state);
 		Assert.Equal(10, StaticManager.skill1);
+		Assert.Equal(0, Host.ErrorCount);
+	}
+
+	[Fact]
+	public void WhileASkillIsArmedASwipeStillCutsATentacle() {
+		ToLevel(3, 0);
+		ReadyUp(1);
+		World.Play("drag 1 3", "wait 2");
+		Tentacler t = ((ActiveCell)World.Cell(1)).GetTentaclerTargetTo(World.Cell(3));
+		Assert.Equal(Tentacler.State.LINKED, t.state);
+		World.Play("press Skill1", "swipe -2.25 0.5 -2.25 -2");
+		Assert.Equal(Tentacler.State.SPREADING, t.state);
+		Assert.Equal(States.LOCKON, Skill(1).state);
 		Assert.Equal(0, Host.ErrorCount);
 	}
 
