@@ -13,10 +13,8 @@ public class GameStartTitle : MonoBehaviour {
     UIFont font;
 	// Use this for initialization
 	void Awake () {
-        // RefreshText runs before the font is read from MyLocalization.uifont, so on the first run
-        // bitmapFont is given the field's unset value.
-        RefreshText();
         font = MyLocalization.uifont;
+        RefreshText();
 	}
 
     void SetKey(string key)

@@ -159,8 +159,8 @@ public class MyLocalization : MonoBehaviour {
 		foreach(XmlElement child in xml) { 
 			string key = child.GetAttribute("key");
 			string font = child.GetAttribute("font");
-			// Only the literal text "&amp" is replaced, so "&amp;" becomes "&;".
-			string txt = child.InnerXml.Replace("&amp", "&");
+			// InnerXml gives an ampersand as "&amp;".
+			string txt = child.InnerXml.Replace("&amp;", "&");
 			// Hashtable.Add throws on a key that appears twice in one file.
 			map.Add(key, new TextData(font, txt));
 		} 

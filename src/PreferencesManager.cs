@@ -43,9 +43,9 @@ public class PreferencesManager {
 	
 	public static DateTime GetLastPlayTime() {
 		// Dates are kept as strings from DateTime.ToString and read back with Convert.ToDateTime,
-		// both using the current culture, so the stored text must parse under the same culture
-		// that wrote it.
-		string timeText = PlayerPrefs.GetString (GetPrefix () + "LastPlayTime_", "01/01/2014 01:01:01 AM");
+		// both using the current culture, so the stored text, and the default, must be written
+		// in the culture that reads it.
+		string timeText = PlayerPrefs.GetString (GetPrefix () + "LastPlayTime_", new DateTime(2014, 1, 1, 1, 1, 1).ToString ());
 		
 		return Convert.ToDateTime(timeText);
 	}
@@ -101,7 +101,7 @@ public class PreferencesManager {
 	}
 
 	public static DateTime GetItemEndTime() {
-		string timeText = PlayerPrefs.GetString (GetPrefix () + "ItemEnd_", "01/01/2014 00:00:00 AM");
+		string timeText = PlayerPrefs.GetString (GetPrefix () + "ItemEnd_", new DateTime(2014, 1, 1).ToString ());
 		
 		return Convert.ToDateTime(timeText);
 	}
@@ -257,7 +257,7 @@ public class PreferencesManager {
 	}
 	
 	public static DateTime GetPromotionEndTime() {
-		string timeText = PlayerPrefs.GetString (GetPrefix () + "PromotionEnd_", "01/01/2014 00:00:00 AM");
+		string timeText = PlayerPrefs.GetString (GetPrefix () + "PromotionEnd_", new DateTime(2014, 1, 1).ToString ());
 		
 		return Convert.ToDateTime(timeText);
 	}
@@ -276,7 +276,7 @@ public class PreferencesManager {
 	}
 
 	public static DateTime GetInviteTime() {
-		string timeText = PlayerPrefs.GetString (GetPrefix () + "InviteTime", "01/01/2014 00:00:00 AM");
+		string timeText = PlayerPrefs.GetString (GetPrefix () + "InviteTime", new DateTime(2014, 1, 1).ToString ());
 		
 		return Convert.ToDateTime(timeText);
 	}
@@ -301,7 +301,7 @@ public class PreferencesManager {
 	}
 
 	public static DateTime GetPromotionDay() {
-		string timeText = PlayerPrefs.GetString (GetPrefix () + "PromotionDay", "01/01/2014 00:00:00 AM");
+		string timeText = PlayerPrefs.GetString (GetPrefix () + "PromotionDay", new DateTime(2014, 1, 1).ToString ());
 		
 		return Convert.ToDateTime(timeText);
 	}

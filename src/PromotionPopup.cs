@@ -48,8 +48,9 @@ public class PromotionPopup : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Random.Range with ints excludes the upper bound, so Range(5,9) picks 5 to 8. Chapter 1 or an
-	/// event already stored keeps the default panel 5.
+	/// Random.Range with ints excludes the upper bound, so Range(5,9) picks 5 to 8. An event stored
+	/// whose time still runs is shown again; chapter 1 or an event whose time ran out gets the
+	/// default panel 5.
 	/// </summary>
 	void ShowPromotion(){
 		int chap = StaticManager.presentChapter;
@@ -81,6 +82,9 @@ public class PromotionPopup : MonoBehaviour {
 					panelnum = UnityEngine.Random.Range(1,10);
 				}
 			}
+		}else if(timn != -1 && PreferencesManager.GetPromotionEndTime() > DateTime.Now){
+			// the offer shown before, while its time runs
+			panelnum = timn;
 		}
 		
 		ShowPromotion2(panelnum);

@@ -219,9 +219,9 @@ public class StageSelectionDialog : MonoBehaviour {
 						obj.SendMessage("ShowPromotion2", PreferencesManager.GetPromotionEvent());
 						specialOfferBtn.SendMessage("SetOffer");
 					}
-				}else if(endTime <0){
-					StaticManager.promotionpopup=3;
 				}
+			}else if(endTime <0){
+				StaticManager.promotionpopup=3;
 			}
 		}
 	}

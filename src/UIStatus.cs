@@ -201,6 +201,8 @@ public class UIStatus : MonoBehaviour
 			{
 				if( i == 1 ) {
 					AddHeart( 1 );
+					// the period given here is not counted again as time away
+					PreferencesManager.SetLastPlayTime( PreferencesManager.GetLastPlayTime() + TimeSpan.FromSeconds( chargeTime ) );
 					if(ontimer)
 					heartTimer.text = "00:00";
 					// After a heart is added the countdown restarts at a full charge period.

@@ -92,6 +92,7 @@ public class UITutorial : MonoBehaviour {
 		for (int i=0; i < aniList.Length; i++) {
 			
 			if (aniList[i].count == clickcount) {
+				aniList[i].AniObj.gameObject.SetActive(true);
 				aniList[i].AniObj.speed = 1f;
 				aniList[i].AniObj.Play("Start");
 			} else {

@@ -94,7 +94,7 @@ public class newTutorialDialog : MonoBehaviour {
 		yield return new WaitForSeconds(0.5f);
 		
 		newTutorials[num].firstAniObj.SetActive(true);
-		newTutorials[num].firstAniObj.animation.Play(newTutorials[presentTutorialNum].AniName);
+		newTutorials[num].firstAniObj.animation.Play(newTutorials[num].AniName);
 	}
 	
 	/// <summary>

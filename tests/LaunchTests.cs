@@ -99,6 +99,25 @@ public class LaunchTests {
 		else Assert.Equal(timer, Status().heartTimer.text);
 	}
 
+	[Fact]
+	public void AHeartGivenWhileOpenIsNotCreditedAgainOnReturn() {
+		World.ToStageSelection();
+		PreferencesManager.SetHeart(3);
+		StaticManager.sunlight = 3;
+		// two seconds short of a heart
+		PreferencesManager.SetLastPlayTime(DateTime.Now - TimeSpan.FromSeconds(1198));
+		Host.ApplicationPause(false);
+		World.Play("wait 4");
+		Assert.Equal(4, PreferencesManager.GetHeart());
+		// the app is away past the time that heart was due
+		Host.ApplicationPause(true);
+		System.Threading.Thread.Sleep(2100);
+		Host.ApplicationPause(false);
+		World.Play("wait 1");
+		Assert.Equal(4, PreferencesManager.GetHeart());
+		Assert.Equal(0, Host.ErrorCount);
+	}
+
 	// The day and week items: whole days while over a day is left, then a countdown; when it runs
 	// out the hearts are full again and the count goes back to the refill.
 	[Theory]
@@ -213,7 +232,13 @@ public class LaunchTests {
 
 	[Fact]
 	public void FirstStageSelectionShowsTheGuideOnce() {
-		World.ToStageSelection();
+		// each step shows its message and its hand
+		World.Launch();
+		World.Play("wait 12", "press Back", "press Back");
+		Assert.NotNull(Program.Find("UITutorial/Message3"));
+		Assert.NotNull(Program.Find("UITutorial/Hand3"));
+		Assert.Null(Program.Find("UITutorial/Hand2"));
+		World.Play("press Back", "press Later", "wait 1");
 		Assert.True(PreferencesManager.GetUITutorial());
 		Assert.Null(Program.Find("UITutorial"));
 		World.Launch(false);

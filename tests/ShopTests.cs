@@ -133,11 +133,17 @@ public class ShopTests {
 
 		World.Play("press SpecialOffer/Panel/Close", "wait 1", "press OptionPanel/SpecialOffer", "wait 1");
 		Assert.NotNull(Program.Find("SpecialOffer/Panel/Offer1"));
+
+		// back within the 30 minutes with no hearts: the same offer pops up again
+		World.Launch(false);
+		World.Play("wait 13");
+		Assert.NotNull(Program.Find("SpecialOffer/Panel/Offer1"));
+		Assert.Equal(1, PreferencesManager.GetPromotionEvent());
 		Assert.Equal(0, Host.ErrorCount);
 	}
 
-	// The first offer of the day: chapter 1 or a stored offer gets offer 5; later chapters choose
-	// by the items owned (unlimited hearts, the faster charge, or neither).
+	// The first offer of the day: chapter 1 or a stored offer whose time has run out gets offer
+	// 5; later chapters choose by the items owned (unlimited hearts, the faster charge, or neither).
 	[Theory]
 	[InlineData(1, 1, 1200, -1, 5, 5)]
 	[InlineData(4, 1, 1200, 7, 5, 5)]
@@ -152,6 +158,7 @@ public class ShopTests {
 		Buying();
 		for (int i = 0; i < 12; i++) {
 			PreferencesManager.SetPromotionEvent(stored);
+			PreferencesManager.SetPromotionEndTime(DateTime.Now - TimeSpan.FromDays(1));
 			StaticManager.presentChapter = chapter;
 			StaticManager.sunlightitem = item;
 			StaticManager.chargeTime = charge;
