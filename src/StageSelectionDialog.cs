@@ -206,7 +206,7 @@ public class StageSelectionDialog : MonoBehaviour {
 						StaticManager.promotionpopup = 1;
 						GameObject obj = (GameObject)Instantiate(PromotionPrefab);
 						obj.SendMessage("ShowPromotion");
-						obj.GetComponent<PromotionPopup>().timer = 1800;
+						obj.GetComponent<PromotionPopup>().timer = (int)(PreferencesManager.GetPromotionEndTime() - DateTime.Now).TotalSeconds;
 						specialOfferBtn.SendMessage("SetOffer");
 						PreferencesManager.SetPromotionDay();
 					}

@@ -134,10 +134,16 @@ public class ShopTests {
 		World.Play("press SpecialOffer/Panel/Close", "wait 1", "press OptionPanel/SpecialOffer", "wait 1");
 		Assert.NotNull(Program.Find("SpecialOffer/Panel/Offer1"));
 
-		// back within the 30 minutes with no hearts: the same offer pops up again
+		// back within the 30 minutes with no hearts: the same offer pops up again, counting down
+		// what is left of it
+		PreferencesManager.SetPromotionEndTime(DateTime.Now + TimeSpan.FromMinutes(24));
 		World.Launch(false);
 		World.Play("wait 13");
 		Assert.NotNull(Program.Find("SpecialOffer/Panel/Offer1"));
+		string popupLeft = Program.Find("SpecialOffer/Panel/Timer").GetComponent<UILabel>().text;
+		string buttonLeft = Program.Find("OptionPanel/SpecialOffer/Timer").GetComponent<UILabel>().text;
+		Assert.Matches("^23:[45][0-9]$", popupLeft);
+		Assert.InRange((TimeSpan.Parse("0:" + popupLeft) - TimeSpan.Parse("0:" + buttonLeft)).Duration().TotalSeconds, 0, 1);
 		Assert.Equal(1, PreferencesManager.GetPromotionEvent());
 		Assert.Equal(0, Host.ErrorCount);
 	}
