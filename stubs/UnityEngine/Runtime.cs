@@ -89,7 +89,7 @@ namespace UnityEngine {
 		static readonly List<KeyValuePair<Object, double>> timedDestroy = new List<KeyValuePair<Object, double>>();
 		static readonly Dictionary<KeyValuePair<Type, string>, MethodInfo[]> methodCache = new Dictionary<KeyValuePair<Type, string>, MethodInfo[]>();
 		static long sequence;
-		const double Eps = 1e-5;
+		internal const double Eps = 1e-5;
 
 		class Invocation {
 			public MonoBehaviour owner;

@@ -58,7 +58,7 @@ namespace UnityEngine {
 		// Frames of deltaTime until that much game time has passed (counted unscaled while timeScale is 0).
 		public static void Run(float seconds, float deltaTime = 1f / 30f) {
 			double elapsed = 0;
-			while (elapsed < seconds - 1e-5) {
+			while (elapsed < seconds - Runtime.Eps) {
 				Step(deltaTime);
 				elapsed += Runtime.timeScale > 0 ? Runtime.deltaTime : deltaTime;
 			}
