@@ -153,9 +153,6 @@ namespace UnityEngine {
 			for (int i = 0; i < l.Count; i++) a.SetValue(l[i], i);
 			return a;
 		}
-		static Component[] ToComponents(List<Component> l, Type type) {
-			return (Component[])ToArray(l, typeof(Component).IsAssignableFrom(type) ? type : typeof(Component));
-		}
 
 		public void SendMessage(string methodName) { Runtime.SendMessage(this, methodName, null, SendMessageOptions.RequireReceiver); }
 		public void SendMessage(string methodName, object value) { Runtime.SendMessage(this, methodName, value, SendMessageOptions.RequireReceiver); }

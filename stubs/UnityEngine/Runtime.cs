@@ -303,11 +303,11 @@ namespace UnityEngine {
 					+ (value == null ? "called with no parameters but the function requires 1." : "the parameter does not take " + value.GetType().Name + "."));
 				return true;
 			}
-			result = Call(mb, pick, args, startCoroutine, name);
+			result = Call(mb, pick, args, startCoroutine);
 			return true;
 		}
 
-		static object Call(MonoBehaviour mb, MethodInfo m, object[] args, bool startCoroutine, string name) {
+		static object Call(MonoBehaviour mb, MethodInfo m, object[] args, bool startCoroutine) {
 			object result;
 			try {
 				result = m.Invoke(mb, args);
@@ -340,7 +340,7 @@ namespace UnityEngine {
 					else a = e;
 					args = new object[] { a };
 				}
-				Call(mb, m, args, true, e.functionName);
+				Call(mb, m, args, true);
 			}
 			if (!found) Debug.LogError("AnimationEvent '" + e.functionName + "' has no receiver! (" + go.name + ")");
 		}
