@@ -392,7 +392,7 @@ public class GameBoard : PausibleBehaviour {
 			// The movement state is copied and the move list swapped before preCell is destroyed;
 			// doing it after would read a destroyed component.
 			Movement preMove = preCell.gameObject.GetComponent<Movement>();
-			Movement movement = (Movement)cell.GetComponent<Movement>();
+			Movement movement = cell.GetComponent<Movement>();
 			
 			movement.Copy(preMove);
 			movement.ChangeGameObject(ac);
