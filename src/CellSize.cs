@@ -11,14 +11,11 @@ public class CellSize : MonoBehaviour {
 	/// </summary>
 	void OnLevelChange(int l) {
 		if(l == 3) {
-			var v = new Vector3(level3Size, level3Size, 1);
-			transform.localScale = v;
+			transform.localScale = new Vector3(level3Size, level3Size, 1);
 		} else if(l == 2) {
-			var v = new Vector3(level2Size, level2Size, 1);
-			transform.localScale = v;
+			transform.localScale = new Vector3(level2Size, level2Size, 1);
 		} else {
-			var v = new Vector3(level1Size, level1Size, 1);
-			transform.localScale = v;
+			transform.localScale = new Vector3(level1Size, level1Size, 1);
 		}
 	}
 }

@@ -532,8 +532,7 @@ public class GameBoard : PausibleBehaviour {
 			{
 				if(((ActiveCell)SLink).tribe == ControllableTribe || ControllableTribe == CellBase.Tribe.ALL)
 				{
-					ActiveCell tempSLink = (ActiveCell)SLink;
-					tempSLink.CutTentacler(mouseDragLine);
+					((ActiveCell)SLink).CutTentacler(mouseDragLine);
 				}
 
 			}
