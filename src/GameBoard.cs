@@ -333,7 +333,7 @@ public class GameBoard : PausibleBehaviour {
 	// 끊어진 세포가 끌리는 세포로 바뀌는 것
 	public void ChangeToActiveCell(CellBase preCell, CellBase.Tribe tribe, CellBase.Character character, int plusSeed, IAIBase newAI, float eventInterval)
 	{
-		CellBasedInformation characterInfo = preCell.cellInformation;
+		CellBasedInformation cellInfo = preCell.cellInformation;
 		
 		
 		Transform hole = preCell.transform;
@@ -341,16 +341,16 @@ public class GameBoard : PausibleBehaviour {
 
 		// Read before preCell is destroyed below; a non-empty value means this capture took the
 		// king, and it ends the level before the normal success and failure checks.
-		string kingKilled = characterInfo.king;
+		string kingKilled = cellInfo.king;
 		
-		if(cinfo != null && characterInfo != null){
+		if(cinfo != null && cellInfo != null){
 			GameObject cell = (GameObject)Instantiate(cinfo.characterSpritePrefab);
 			ActiveCell ac = cell.GetComponent<ActiveCell>();
 			ac.transform.parent = hole.parent;
 			ac.transform.localPosition = hole.localPosition;
 			ac.tribe = tribe;
 			ac.character = character;
-			ac.cellInformation = characterInfo;
+			ac.cellInformation = cellInfo;
 			ac.cellInformation.eventInterval = eventInterval;
 
 			ac.GetComponent<LinkHole>().tID = preCell.GetComponent<LinkHole>().tID;
@@ -361,7 +361,7 @@ public class GameBoard : PausibleBehaviour {
 			// Neutral cells keep their configured initSeed; cells taken from another tribe always
 			// restart at 10. Example: plusSeed 5 gives 15.
 			if(preCell.tribe == CellBase.Tribe.NEUTRALITY){
-				ac.seed = characterInfo.initSeed + plusSeed;
+				ac.seed = cellInfo.initSeed + plusSeed;
 			} else {
 				ac.seed = 10 + plusSeed;
 			}
