@@ -344,14 +344,14 @@ public class GameItem : StateBehaviour<States> {
             for (int i = 0; i < otherItem.Length; ++i )
             {
                 if (otherItem[i].state == States.LOCKON && otherItem[i].type == GameItem.Types.DOUBLE_CLICK) {
-                    ((MonoBehaviour)itemManager).SendMessage("CancelItem", otherItem[i].gameObject.GetComponent<Item>().type, SendMessageOptions.DontRequireReceiver);
+                    itemManager.SendMessage("CancelItem", otherItem[i].gameObject.GetComponent<Item>().type, SendMessageOptions.DontRequireReceiver);
                     otherItem[i].SendMessage("ChangeToReady");
                     otherItem[i].animation["LockOn"].speed = -1;
                     otherItem[i].animation.Play("LockOn");
                 }
             }
             Item item = this.GetComponent<Item>();
-            ((MonoBehaviour)itemManager).SendMessage("UseItem", item);
+            itemManager.SendMessage("UseItem", item);
             GameObject.FindGameObjectWithTag("TutorialManager").SendMessage("OnTutorialEvent","si(" + item.type.ToString() + ")");
         }
 		animation["LockOn"].speed = 1.0f;
@@ -379,13 +379,13 @@ public class GameItem : StateBehaviour<States> {
             {
                 if (otherItem[i].state == States.LOCKON && otherItem[i].type == GameItem.Types.DOUBLE_CLICK)
                 {
-                    ((MonoBehaviour)itemManager).SendMessage("CancelItem", otherItem[i].gameObject.GetComponent<Item>().type, SendMessageOptions.DontRequireReceiver);
+                    itemManager.SendMessage("CancelItem", otherItem[i].gameObject.GetComponent<Item>().type, SendMessageOptions.DontRequireReceiver);
                     otherItem[i].SendMessage("ChangeToReady");
                     otherItem[i].animation["LockOn"].speed = -1;
                     otherItem[i].animation.Play("LockOn");
                 }
             }
-            ((MonoBehaviour)itemManager).SendMessage("UseItem", item);
+            itemManager.SendMessage("UseItem", item);
         }
 
         GameObject.FindGameObjectWithTag("GAManager").SendMessage("SendEvent", new object[] { "store", "IGC_purchase", item.type.ToString() });
@@ -471,7 +471,7 @@ public class GameItem : StateBehaviour<States> {
             else if (state == States.LOCKON && type == Types.DOUBLE_CLICK)
             {
                 Item item = this.GetComponent<Item>();
-                ((MonoBehaviour)itemManager).SendMessage("CancelItem", item.type, SendMessageOptions.DontRequireReceiver);
+                itemManager.SendMessage("CancelItem", item.type, SendMessageOptions.DontRequireReceiver);
                 NextState(States.READY);
                 // The speed is set right after Play, so the LockOn clip runs backwards from its
                 // current time.
