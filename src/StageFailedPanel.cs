@@ -67,7 +67,7 @@ public class StageFailedPanel : MonoBehaviour {
 			GameObject.FindGameObjectWithTag("WindowManager").SendMessage("Push",wData);
 		}
 		else {
-			WindowManager wm = (WindowManager)GameObject.FindGameObjectWithTag("WindowManager").GetComponent<WindowManager>();
+			WindowManager wm = GameObject.FindGameObjectWithTag("WindowManager").GetComponent<WindowManager>();
 			// Pops the entry below this panel and reloads it, which replays the same level.
 			wm.SendMessage( "LoadLevel", wm.Pop() );
 		}

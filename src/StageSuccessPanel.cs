@@ -133,7 +133,7 @@ public class StageSuccessPanel : MonoBehaviour
 				CheckPopup ("ButtonReplayClick");	
 			}
 			else {
-				WindowManager wm = (WindowManager)GameObject.FindGameObjectWithTag("WindowManager").GetComponent<WindowManager>();
+				WindowManager wm = GameObject.FindGameObjectWithTag("WindowManager").GetComponent<WindowManager>();
 				wm.SendMessage( "LoadLevel", wm.Pop() );
 			}
 		}
@@ -141,7 +141,7 @@ public class StageSuccessPanel : MonoBehaviour
 			CheckGIveSunlight ("ButtonReplayClick");
 		}
 		else {
-			WindowManager wm = (WindowManager)GameObject.FindGameObjectWithTag("WindowManager").GetComponent<WindowManager>();
+			WindowManager wm = GameObject.FindGameObjectWithTag("WindowManager").GetComponent<WindowManager>();
 			wm.SendMessage( "LoadLevel", wm.Pop() );
 		}
 	}
