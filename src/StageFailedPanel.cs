@@ -202,28 +202,28 @@ public class StageFailedPanel : MonoBehaviour {
 		btnFacebook.gameObject.SetActive( false );
 		GameObject.FindGameObjectWithTag("GAManager").SendMessage("SendEvent", new object[] {"social", "Share", "FB_initiated"} );
 		
-		int level;
+		int chapter;
 		// The chapter number is a ceiling division by 15 and picks the chapter picture for the
 		// post.
 		if( levelIndex % 15 == 0 )
-			level = levelIndex / 15;
+			chapter = levelIndex / 15;
 		else
-			level = levelIndex / 15 + 1;
+			chapter = levelIndex / 15 + 1;
 		string link = string.Empty;
-		link = "http://blog.example/enemy_rush/fb_posting/fb_posting_picture_ch" + (level) + ".png";
+		link = "http://blog.example/enemy_rush/fb_posting/fb_posting_picture_ch" + (chapter) + ".png";
 		var postlink = string.Empty;
-		var link1 = string.Empty;
+		var linkName = string.Empty;
 		var linkcaption = string.Empty;
 		var linkdes = string.Empty;
 		postlink = local.Get ("postlinkurl").text;
-		link1 = "<" + local.Get ("linkName1").text + "> " + local.Get ("linkName2").text;
+		linkName = "<" + local.Get ("linkName1").text + "> " + local.Get ("linkName2").text;
 		// The caption ends with the raw level index.
 		linkcaption = local.Get ("linkCaption").text + levelIndex;
 		linkdes = local.Get ("linkDescription").text;
 		FB.Feed(
 			string.Empty,
 			postlink,
-			link1,
+			linkName,
 			linkcaption,
 			linkdes,
 			link,
