@@ -256,12 +256,12 @@ public class StageFailedPanel : MonoBehaviour {
 				PreferencesManager.SetFacebookReward( levelIndex, true );
 				GameObject.FindGameObjectWithTag("GAManager").SendMessage("SendEvent", new object[] {"social", "Share", "FB_success"} );
 				GameObject go = (GameObject)Instantiate(  rewardDialogPrefab );
-				newDialog_Reward dlg_yesno = go.GetComponent<newDialog_Reward>();
-				dlg_yesno.receiver = gameObject;
-				dlg_yesno.skillindex = 0;
-				dlg_yesno.rewardnum = 1;
-				dlg_yesno.msgkey = "share_reward";
-				dlg_yesno.Refresh ();
+				newDialog_Reward dlg_reward = go.GetComponent<newDialog_Reward>();
+				dlg_reward.receiver = gameObject;
+				dlg_reward.skillindex = 0;
+				dlg_reward.rewardnum = 1;
+				dlg_reward.msgkey = "share_reward";
+				dlg_reward.Refresh ();
 				go.gameObject.SetActive( true );
 			}
 		}

@@ -37,15 +37,15 @@ public class StageSuccessPanel : MonoBehaviour
 	void CheckPopup( string method ) {
 		PreferencesManager.SetItemReward( levelIndex, true );
 		GameObject go = (GameObject)Instantiate(  skillreward );
-		newDialog_Reward dlg_yesno = go.GetComponent<newDialog_Reward>();
-		dlg_yesno.skillindex = 1;
-		dlg_yesno.rewardnum = 10;
+		newDialog_Reward dlg_reward = go.GetComponent<newDialog_Reward>();
+		dlg_reward.skillindex = 1;
+		dlg_reward.rewardnum = 10;
 		PreferencesManager.SetItem(1, StaticManager.skill1 + 10);
-		dlg_yesno.receiver = gameObject;
-		dlg_yesno.msgkey = "skill_reward1";
-		dlg_yesno.OkFunctionName = method;
+		dlg_reward.receiver = gameObject;
+		dlg_reward.msgkey = "skill_reward1";
+		dlg_reward.OkFunctionName = method;
 		
-		dlg_yesno.Refresh ();
+		dlg_reward.Refresh ();
 		go.gameObject.SetActive( true );
 	}
 	void CheckGIveSunlight( string method ) {
@@ -61,10 +61,10 @@ public class StageSuccessPanel : MonoBehaviour
 		PreferencesManager.SetSunlight( PreferencesManager.GetSunlight() + 50 );
 		GameObject.FindGameObjectWithTag("HeartManager").SendMessage("GetStarsCoins");
 				GameObject go = (GameObject)Instantiate(  okDialogPrefab );
-				newDialog_Ok dlg_yesno = go.GetComponent<newDialog_Ok>();
-				dlg_yesno.receiver = gameObject;
-				dlg_yesno.localText = "give_100_sunlight";
-				dlg_yesno.OkFunctionName = method;
+				newDialog_Ok dlg_ok = go.GetComponent<newDialog_Ok>();
+				dlg_ok.receiver = gameObject;
+				dlg_ok.localText = "give_100_sunlight";
+				dlg_ok.OkFunctionName = method;
 				go.gameObject.SetActive( true );
 		}
 			
