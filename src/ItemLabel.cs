@@ -4,7 +4,7 @@ using UnityEngine;
 /// Fills the UILabel on this object from the localization table entry for key.
 /// </summary>
 public class ItemLabel : MonoBehaviour {
-	UILabel price;
+	UILabel label;
 	public string key;
 	MyLocalization local;
 	public bool useLocalizationFont = true;
@@ -18,7 +18,7 @@ public class ItemLabel : MonoBehaviour {
 	}
 	
 	void SetTextMessage() {
-		price = gameObject.GetComponent<UILabel>();
+		label = gameObject.GetComponent<UILabel>();
 		// Looked up again here in case Awake ran before the WindowManager existed.
 		if(local == null) {
 			local = GameObject.FindGameObjectWithTag("WindowManager").GetComponent<MyLocalization>();
@@ -27,10 +27,10 @@ public class ItemLabel : MonoBehaviour {
 		// An unknown key leaves the label's text and font as they were.
 		if(data != null) {
 			if(useLocalizationFont == true) {
-				price.bitmapFont = MyLocalization.uifont;
+				label.bitmapFont = MyLocalization.uifont;
 			}
 			// Turns the two-character sequence backslash-n in the XML text into a real line break.
-			price.text = data.text.Replace("\\n", "\n");
+			label.text = data.text.Replace("\\n", "\n");
 		}
 	}
 }
