@@ -8,8 +8,7 @@ public class DayNight : MonoBehaviour {
 	
     void Start() {
 
-        string NowTime = (DateTime.Now.Hour).ToString();
-        int time =int.Parse(NowTime);
+        int time = DateTime.Now.Hour;
         
         // Hour runs 0 to 23, so the night background covers only 19:00 to 23:59. Hours after
         // midnight use the day background.
