@@ -130,8 +130,8 @@ public class GoogleAnalyticsManager : MonoBehaviour {
 	/// Unity passes true when the app is paused, so queued hits are sent as it goes to the
 	/// background.
 	/// </summary>
-	void OnApplicationPause(bool focus) {
-		if (focus) {
+	void OnApplicationPause(bool pause) {
+		if (pause) {
 			GAAndroid.dispatch();
 		}
 	}

@@ -68,7 +68,7 @@ public class OptionPanel : MonoBehaviour {
 	/// Re-reads the remaining time from the wall clock, because the one-second loop does not
 	/// advance while the app is suspended.
 	/// </summary>
-	void OnApplicationPause(bool pasue){
+	void OnApplicationPause(bool pause){
 		System.DateTime end = PreferencesManager.GetPromotionEndTime();
 		System.DateTime now = System.DateTime.Now;
 		System.TimeSpan t = end - now;
