@@ -57,9 +57,9 @@ public class PreferencesManager {
 		PlayerPrefs.Save();
 	}
 	
-	public static void SetLastPlayTime(DateTime date2) {
-		StaticManager.lastPlaytime = date2;
-		string timeText = date2.ToString ();
+	public static void SetLastPlayTime(DateTime date) {
+		StaticManager.lastPlaytime = date;
+		string timeText = date.ToString ();
 		PlayerPrefs.SetString (GetPrefix () + "LastPlayTime_", timeText);
 		PlayerPrefs.Save();
 	}

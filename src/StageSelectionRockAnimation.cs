@@ -137,15 +137,15 @@ public class StageSelectionRockAnimation : MonoBehaviour {
 		chapters[chapter-1].gameObject.GetComponent<ChapterFrame>().levels[14].particle.SetActive(false);
 		chapters[chapter-1].gameObject.GetComponent<ChapterFrame>().levels[14].cover.SetActive(false);
 		chapters[chapter].SendMessage("ShowNextButtonRock", SendMessageOptions.DontRequireReceiver);
-		Level halpha = chapters[chapter].gameObject.GetComponent<ChapterFrame>().levels[0];
-		halpha.road.gameObject.GetComponent<UISprite>().color = new Color(150f/255.0f,234f/255.0f,22f/255.0f,255f/255.0f);
-		halpha.label.SetActive(true);
-		halpha.lockimg.SetActive(false);
-		halpha.cover.SetActive(true);
-		halpha.particle.SetActive(true);
-		halpha.stars[0].SetActive(true);
-		halpha.stars[1].SetActive(true);
-		halpha.stars[2].SetActive(true);
+		Level firstLevel = chapters[chapter].gameObject.GetComponent<ChapterFrame>().levels[0];
+		firstLevel.road.gameObject.GetComponent<UISprite>().color = new Color(150f/255.0f,234f/255.0f,22f/255.0f,255f/255.0f);
+		firstLevel.label.SetActive(true);
+		firstLevel.lockimg.SetActive(false);
+		firstLevel.cover.SetActive(true);
+		firstLevel.particle.SetActive(true);
+		firstLevel.stars[0].SetActive(true);
+		firstLevel.stars[1].SetActive(true);
+		firstLevel.stars[2].SetActive(true);
 		// Moves the gate target to the next chapter's last level.
 		level = level + 15;
 	}
