@@ -169,8 +169,8 @@ public class PreferencesManager {
 		return PlayerPrefs.GetInt (GetPrefix () + "SkillConfirm_" + postFix, 0) > 0 ? true : false;
 	}
 	
-	public static void SetSkillConfirm(string postFix, bool isReview) {
-		PlayerPrefs.SetInt (GetPrefix () + "SkillConfirm_" + postFix, isReview ? 1 : 0);
+	public static void SetSkillConfirm(string postFix, bool on) {
+		PlayerPrefs.SetInt (GetPrefix () + "SkillConfirm_" + postFix, on ? 1 : 0);
 		PlayerPrefs.Save();
 	}
 	
@@ -178,8 +178,8 @@ public class PreferencesManager {
 		return PlayerPrefs.GetInt (GetPrefix () + "FacebookConfirm_" + postFix, 0) > 0 ? true : false;
 	}
 	
-	public static void SetFacebookConfirm(string postFix, bool isReview) {
-		PlayerPrefs.SetInt (GetPrefix () + "FacebookConfirm_" + postFix, isReview ? 1 : 0);
+	public static void SetFacebookConfirm(string postFix, bool on) {
+		PlayerPrefs.SetInt (GetPrefix () + "FacebookConfirm_" + postFix, on ? 1 : 0);
 		PlayerPrefs.Save();
 	}
 	
@@ -189,8 +189,8 @@ public class PreferencesManager {
 		return PlayerPrefs.GetInt (GetPrefix () + "FirstLogin", 1) > 0 ? true : false;
 	}
 	
-	public static void SetFirstLogin(bool isReview) {
-		PlayerPrefs.SetInt (GetPrefix () + "FirstLogin", isReview ? 1 : 0);
+	public static void SetFirstLogin(bool on) {
+		PlayerPrefs.SetInt (GetPrefix () + "FirstLogin", on ? 1 : 0);
 		PlayerPrefs.Save();
 	}
 
@@ -213,8 +213,8 @@ public class PreferencesManager {
 		return PlayerPrefs.GetInt (GetPrefix () + "FacebookLoginState", 1) > 0 ? true : false;
 	}
 	
-	public static void SetFacebookLoginState(bool isReview) {
-		PlayerPrefs.SetInt (GetPrefix () + "FacebookLoginState", isReview ? 1 : 0);
+	public static void SetFacebookLoginState(bool on) {
+		PlayerPrefs.SetInt (GetPrefix () + "FacebookLoginState", on ? 1 : 0);
 		PlayerPrefs.Save();
 	}
 	
@@ -413,9 +413,9 @@ public class PreferencesManager {
 	}
 	
 	public static bool GetBackgroundMusic() {
-		int star = PlayerPrefs.GetInt (GetPrefix () + "Audio_Background", 1);
+		int stored = PlayerPrefs.GetInt (GetPrefix () + "Audio_Background", 1);
 		// Only a stored 1 counts as on, and a missing key also counts as on.
-		return star == 1 ? true : false;
+		return stored == 1 ? true : false;
 	}
 	
 	public static void SetBackgroundMusic(bool isBackground) {
@@ -424,8 +424,8 @@ public class PreferencesManager {
 	}
 	
 	public static bool GetSoundEffect() {
-		int star = PlayerPrefs.GetInt (GetPrefix () + "Audio_Effect", 1);
-		return star == 1 ? true : false;
+		int stored = PlayerPrefs.GetInt (GetPrefix () + "Audio_Effect", 1);
+		return stored == 1 ? true : false;
 	}
 	
 	public static void SetSoundEffect(bool isEffect) {

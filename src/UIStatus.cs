@@ -36,8 +36,8 @@ public class UIStatus : MonoBehaviour
 			//오프라인으로 주어진 하트만큼 충전된 시간을 마지막 플레이 시간으로 저장해준다.
 			//이 처리가 게임을 시작할때 처리가 되므로 됨.
 			DateTime lastTime = PreferencesManager.GetLastPlayTime();
-	   		DateTime endTime = System.DateTime.Now ;
-	  		System.TimeSpan ts = endTime - lastTime;
+	   		DateTime now = System.DateTime.Now ;
+	  		System.TimeSpan ts = now - lastTime;
 	  		int Sec = (int)(float.Parse( ts.TotalSeconds.ToString() ) );
 	  		// Whole refill periods since the last saved time, e.g. 2500 s at 1200 s each gives 2
 	  		// hearts.
@@ -140,8 +140,8 @@ public class UIStatus : MonoBehaviour
 			else
 			{
 				DateTime lastTime = PreferencesManager.GetLastPlayTime();
-	    		DateTime endTime = System.DateTime.Now ;
-	  			System.TimeSpan ts = endTime - lastTime;
+	    		DateTime now = System.DateTime.Now ;
+	  			System.TimeSpan ts = now - lastTime;
 	  			int Sec =(int)(float.Parse( ts.TotalSeconds.ToString() ) );
 	  		
 	  			// Seconds until the next heart, e.g. 1300 s elapsed at 1200 s each leaves 1100 s,
