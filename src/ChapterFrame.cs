@@ -42,7 +42,7 @@ public class ChapterFrame : MonoBehaviour {
         for ( int i=0; i<levels.Length; i++) {
             // chapter is 0-based here, since LevelSelection passes the array index. Example:
             // chapter 2 with i=0 gives level 31, so each frame covers 15 consecutive levels.
-            int levelIndex= ((int)(chapter*15) + (i+1));
+            int levelIndex= ((chapter*15) + (i+1));
             levels[i].SendMessage("StageView", levelIndex);
         }
     }

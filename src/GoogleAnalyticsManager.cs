@@ -89,7 +89,7 @@ public class GoogleAnalyticsManager : MonoBehaviour {
 	}
 
 	void UserID(){
-		string userid = SystemInfo.deviceUniqueIdentifier.ToString();
+		string userid = SystemInfo.deviceUniqueIdentifier;
 		GAAndroid.setCustomDimension(1, userid);
 	}
 

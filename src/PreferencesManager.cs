@@ -204,7 +204,7 @@ public class PreferencesManager {
 	
 	public static void SetFirstLoginTime() {
 		string timeText = DateTime.Now.ToString ();
-		PlayerPrefs.SetString (GetPrefix () + "FirstTime_", timeText.ToString ());
+		PlayerPrefs.SetString (GetPrefix () + "FirstTime_", timeText);
 		PlayerPrefs.Save();
 	}
 
