@@ -57,8 +57,7 @@ public class SettingPanel : MonoBehaviour {
 		language = localization.GetLanguage();
 		// If the current language is not in langs, or langs is null, count stays at 0.
 		for(int i=0; langs!=null && i<langs.Length; i++) {
-			string addString = langs[i];
-			if(addString.Equals(language) == true) {
+			if(langs[i].Equals(language) == true) {
 				count = i;
 			}
 		}
