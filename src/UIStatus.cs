@@ -264,7 +264,7 @@ public class UIStatus : MonoBehaviour
     private void GetStarsCoins() {
     	int sum = 0;
     	// 레벨 점수에 대한 처리부터 일단 하고.
-    	for( int i = 0; i < 106; ++i ) {
+    	for( int i = 0; i < StaticManager.maxlevel; ++i ) {
 	       	int newScore = StaticManager.levelscore[i];
     		if( newScore > 0 )
     			sum += newScore;
